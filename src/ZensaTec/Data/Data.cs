@@ -1,0 +1,716 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Xml.Serialization;
+
+namespace ZensaTec.Data
+{
+    [Serializable()]
+    public class Data : ITornerenData, IDisposable, ICloneable
+    {
+        protected bool Disposed;
+
+        ~Data()
+        {
+            Dispose(false);
+        }
+
+        public static Data CopyFrom(Data sou)
+        {
+            Data des = new Data();
+
+            using (Stream objStream = new MemoryStream())
+            {
+                BinaryFormatter objBinaryFormatter = new BinaryFormatter();
+                objBinaryFormatter.Serialize(objStream, sou);
+                objStream.Position = 0;
+                des = (Data)(objBinaryFormatter.Deserialize(objStream));
+                objStream.Close();
+            }
+
+            return des;
+        }
+
+        public static void SaveToStream(Data sou, Stream SaveStream)
+        {
+            BinaryFormatter bFormatter = new BinaryFormatter();
+            bFormatter.Serialize(SaveStream, sou);
+        }
+
+        public static void SaveToFile(Data sou, string FileName)
+        {
+            FileStream fs = new FileStream(FileName, FileMode.Create);
+            try
+            {
+                SaveToStream(sou, fs);
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void SaveToByte(Data sou, byte[] SaveByte)
+        {
+            Stream fs = new MemoryStream();
+            try
+            {
+                SaveToStream(sou, fs);
+                fs.Position = 0;
+                fs.Read(SaveByte, 0, Convert.ToInt32(fs.Length));
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void SaveToXml(Data sou, string FileName)
+        {
+            XmlSerializer x = new XmlSerializer(sou.GetType());
+            FileStream fs = new FileStream(FileName, FileMode.Create);
+            try
+            {
+                x.Serialize(fs, sou);
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void LoadFromStream(ref Data des, Stream ReadStream)
+        {
+            BinaryFormatter bFormatter = new BinaryFormatter();
+            try
+            {
+                des = (Data)bFormatter.Deserialize(ReadStream);
+            }
+            catch
+            {
+                // ignored
+            }
+        }
+
+        public static void LoadFromFile(ref Data des, string FileName)
+        {
+            FileStream fs = new FileStream(FileName, FileMode.OpenOrCreate);
+            try
+            {
+                try
+                {
+                    LoadFromStream(ref des, fs);
+                }
+                catch
+                {
+                    // ignored
+                }
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void LoadFromByte(ref Data des, byte[] ReadByte)
+        {
+            Stream fs = new MemoryStream(ReadByte);
+            try
+            {
+                try
+                {
+                    LoadFromStream(ref des, fs);
+                }
+                catch
+                {
+                    // ignored
+                }
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void LoadFromXml(Type souType, ref Data sou, string FileName)
+        {
+            XmlSerializer x = new XmlSerializer(souType);
+            FileStream fs = new FileStream(FileName, FileMode.Open);
+            try
+            {
+                try
+                {
+                    sou = (Data)x.Deserialize(fs);
+                }
+                catch
+                {
+                    // ignored
+                }
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        public virtual object Clone()
+        {
+            Data objItem = CopyFrom(this);
+
+            return objItem;
+        }
+        
+        protected virtual void Dispose(bool disposing)
+        {
+            if (!Disposed)
+            {
+            }
+
+            Disposed = true;
+        }
+    }
+
+    [Serializable()]
+    public class DataList : ArrayList, ITornerenData, IDisposable, ICloneable
+    {
+        protected bool Disposed;
+
+        ~DataList()
+        {
+            Dispose(false);
+        }
+
+        public static void CopyFrom(DataList sou, ref DataList des)
+        {
+            using (Stream objStream = new MemoryStream())
+            {
+                BinaryFormatter objBinaryFormatter = new BinaryFormatter();
+                objBinaryFormatter.Serialize(objStream, sou);
+                objStream.Position = 0;
+                des = (DataList)(objBinaryFormatter.Deserialize(objStream));
+                objStream.Close();
+            }
+        }
+
+        public static void SaveToStream(DataList sou, Stream SaveStream)
+        {
+            BinaryFormatter bFormatter = new BinaryFormatter();
+            bFormatter.Serialize(SaveStream, sou);
+        }
+
+        public static void SaveToFile(DataList sou, string FileName)
+        {
+            FileStream fs = new FileStream(FileName, FileMode.Create);
+            try
+            {
+                SaveToStream(sou, fs);
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void SaveToByte(DataList sou, byte[] SaveByte)
+        {
+            Stream fs = new MemoryStream();
+            try
+            {
+                SaveToStream(sou, fs);
+                fs.Position = 0;
+                fs.Read(SaveByte, 0, Convert.ToInt32(fs.Length));
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void SaveToXml(DataList sou, string FileName)
+        {
+            XmlSerializer x = new XmlSerializer(sou.GetType());
+            FileStream fs = new FileStream(FileName, FileMode.Create);
+            try
+            {
+                x.Serialize(fs, sou);
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void LoadFromStream(ref DataList des, Stream ReadStream)
+        {
+            BinaryFormatter bFormatter = new BinaryFormatter();
+            try
+            {
+                des = (DataList)bFormatter.Deserialize(ReadStream);
+            }
+            catch
+            {
+                // ignored
+            }
+        }
+
+        public static void LoadFromFile(ref DataList des, string FileName)
+        {
+            FileStream fs = new FileStream(FileName, FileMode.OpenOrCreate);
+            try
+            {
+                try
+                {
+                    LoadFromStream(ref des, fs);
+                }
+                catch
+                {
+                    // ignored
+                }
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void LoadFromByte(ref DataList des, byte[] ReadByte)
+        {
+            Stream fs = new MemoryStream(ReadByte);
+            try
+            {
+                try
+                {
+                    LoadFromStream(ref des, fs);
+                }
+                catch
+                {
+                    // ignored
+                }
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void LoadFromXml(Type souType, ref DataList sou, string FileName)
+        {
+            XmlSerializer x = new XmlSerializer(souType);
+            FileStream fs = new FileStream(FileName, FileMode.Open);
+            try
+            {
+                try
+                {
+                    sou = (DataList)x.Deserialize(fs);
+                }
+                catch
+                {
+                    // ignored
+                }
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        public override object Clone()
+        {
+            DataList objItem = null;
+            CopyFrom(this, ref objItem);
+
+            return objItem;
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (!Disposed)
+            {
+                if (disposing)
+                {
+                    while (Count > 0)
+                    {
+                        int i = Count - 1;
+                        Data objItem = (Data)this[i];
+                        objItem.Dispose();
+                        objItem = null;
+                        RemoveAt(i);
+                    }
+                }
+            }
+
+            Disposed = true;
+        }
+    }
+
+    [Serializable()]
+    public class DataListEx : System.Collections.Generic.List<ITornerenData>, ITornerenData, IDisposable, ICloneable
+    {
+        protected bool Disposed;
+
+        ~DataListEx()
+        {
+            Dispose(false);
+        }
+
+        public static void CopyFrom(DataListEx sou, ref DataListEx des)
+        {
+            using (Stream objStream = new MemoryStream())
+            {
+                BinaryFormatter objBinaryFormatter = new BinaryFormatter();
+                objBinaryFormatter.Serialize(objStream, sou);
+                objStream.Position = 0;
+                des = (DataListEx)(objBinaryFormatter.Deserialize(objStream));
+                objStream.Close();
+            }
+        }
+
+        public static void SaveToStream(DataListEx sou, Stream SaveStream)
+        {
+            BinaryFormatter bFormatter = new BinaryFormatter();
+            bFormatter.Serialize(SaveStream, sou);
+        }
+
+        public static void SaveToFile(DataListEx sou, string FileName)
+        {
+            FileStream fs = new FileStream(FileName, FileMode.Create);
+            try
+            {
+                SaveToStream(sou, fs);
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void SaveToByte(DataListEx sou, byte[] SaveByte)
+        {
+            Stream fs = new MemoryStream();
+            try
+            {
+                SaveToStream(sou, fs);
+                fs.Position = 0;
+                fs.Read(SaveByte, 0, Convert.ToInt32(fs.Length));
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void SaveToXml(DataListEx sou, string FileName)
+        {
+            XmlSerializer x = new XmlSerializer(sou.GetType());
+            FileStream fs = new FileStream(FileName, FileMode.Create);
+            try
+            {
+                x.Serialize(fs, sou);
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void LoadFromStream(ref DataListEx des, Stream ReadStream)
+        {
+            BinaryFormatter bFormatter = new BinaryFormatter();
+            try
+            {
+                des = (DataListEx)bFormatter.Deserialize(ReadStream);
+            }
+            catch
+            {
+                // ignored
+            }
+        }
+
+        public static void LoadFromFile(ref DataListEx des, string FileName)
+        {
+            FileStream fs = new FileStream(FileName, FileMode.OpenOrCreate);
+            try
+            {
+                try
+                {
+                    LoadFromStream(ref des, fs);
+                }
+                catch
+                {
+                    // ignored
+                }
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void LoadFromByte(ref DataListEx des, byte[] ReadByte)
+        {
+            Stream fs = new MemoryStream(ReadByte);
+            try
+            {
+                try
+                {
+                    LoadFromStream(ref des, fs);
+                }
+                catch
+                {
+                    // ignored
+                }
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void LoadFromXml(Type souType, ref DataListEx sou, string FileName)
+        {
+            XmlSerializer x = new XmlSerializer(souType);
+            FileStream fs = new FileStream(FileName, FileMode.Open);
+            try
+            {
+                try
+                {
+                    sou = (DataListEx)x.Deserialize(fs);
+                }
+                catch
+                {
+                    // ignored
+                }
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public object Clone()
+        {
+            DataListEx objItem = null;
+            CopyFrom(this, ref objItem);
+
+            return objItem;
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (!Disposed)
+            {
+                if (disposing)
+                {
+                    while (Count > 0)
+                    {
+                        int i = Count - 1;
+                        Data objItem = (Data)this[i];
+                        objItem.Dispose();
+                        objItem = null;
+                        RemoveAt(i);
+                    }
+                }
+            }
+
+            Disposed = true;
+        }
+    }
+
+    [Serializable()]
+    public class DataListNew : System.Collections.Generic.List<Data>
+    {
+        protected bool Disposed;
+
+        ~DataListNew()
+        {
+            Dispose(false);
+        }
+
+        public static void CopyFrom(DataListNew sou, ref DataListNew des)
+        {
+            using (Stream objStream = new MemoryStream())
+            {
+                BinaryFormatter objBinaryFormatter = new BinaryFormatter();
+                objBinaryFormatter.Serialize(objStream, sou);
+                objStream.Position = 0;
+                des = (DataListNew)(objBinaryFormatter.Deserialize(objStream));
+                objStream.Close();
+            }
+        }
+
+        public static void SaveToStream(DataListNew sou, Stream SaveStream)
+        {
+            BinaryFormatter bFormatter = new BinaryFormatter();
+            bFormatter.Serialize(SaveStream, sou);
+        }
+
+        public static void SaveToFile(DataListNew sou, string FileName)
+        {
+            FileStream fs = new FileStream(FileName, FileMode.Create);
+            try
+            {
+                SaveToStream(sou, fs);
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void SaveToByte(DataListNew sou, byte[] SaveByte)
+        {
+            Stream fs = new MemoryStream();
+            try
+            {
+                SaveToStream(sou, fs);
+                fs.Position = 0;
+                fs.Read(SaveByte, 0, Convert.ToInt32(fs.Length));
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void SaveToXml(DataListNew sou, string FileName)
+        {
+            XmlSerializer x = new XmlSerializer(sou.GetType());
+            FileStream fs = new FileStream(FileName, FileMode.Create);
+            try
+            {
+                x.Serialize(fs, sou);
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void LoadFromStream(ref DataListNew des, Stream ReadStream)
+        {
+            BinaryFormatter bFormatter = new BinaryFormatter();
+            try
+            {
+                des = (DataListNew)bFormatter.Deserialize(ReadStream);
+            }
+            catch
+            {
+                // ignored
+            }
+        }
+
+        public static void LoadFromFile(ref DataListNew des, string FileName)
+        {
+            FileStream fs = new FileStream(FileName, FileMode.OpenOrCreate);
+            try
+            {
+                try
+                {
+                    LoadFromStream(ref des, fs);
+                }
+                catch
+                {
+                    // ignored
+                }
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void LoadFromByte(ref DataListNew des, byte[] ReadByte)
+        {
+            Stream fs = new MemoryStream(ReadByte);
+            try
+            {
+                try
+                {
+                    LoadFromStream(ref des, fs);
+                }
+                catch
+                {
+                    // ignored
+                }
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public static void LoadFromXml(Type souType, ref DataListNew sou, string FileName)
+        {
+            XmlSerializer x = new XmlSerializer(souType);
+            FileStream fs = new FileStream(FileName, FileMode.Open);
+            try
+            {
+                try
+                {
+                    sou = (DataListNew)x.Deserialize(fs);
+                }
+                catch
+                {
+                    // ignored
+                }
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+
+        public object Clone()
+        {
+            DataListNew objItem = null;
+            CopyFrom(this, ref objItem);
+
+            return objItem;
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (!Disposed)
+            {
+                if (disposing)
+                {
+                    while (Count > 0)
+                    {
+                        int i = Count - 1;
+                        Data objItem = this[i];
+                        objItem.Dispose();
+                        objItem = null;
+                        RemoveAt(i);
+                    }
+                }
+            }
+
+            Disposed = true;
+        }
+    }
+}
