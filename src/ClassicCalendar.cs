@@ -6,7 +6,6 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using ZensaTec;
-using ZensaTec.ControlTemplet;
 using ZensaTec.RenmeTix;
 
 namespace WallPaperCalendar3

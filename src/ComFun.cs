@@ -10,7 +10,6 @@ using Microsoft.Win32;
 using ZensaTec.RenmeTix;
 using ZensaTec.WinForm;
 using ZensaTec;
-using ZensaTec.Network;
 using System.Drawing;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
@@ -430,6 +429,28 @@ namespace WallPaperCalendar3
                 }
             }
             return newData;
+        }
+
+        /// <summary>
+        /// 读入配置（没有或读取失败时新建），取得当前用户的方案并自动应用当天的方案
+        /// </summary>
+        public static void LoadConfig(string FileName)
+        {
+            ComVar.AllUserPrograms = ProgramsGroup.LoadFromFile(FileName);
+            if (ComVar.AllUserPrograms == null)
+            {
+                ComVar.AllUserPrograms = new ProgramsGroup();
+            }
+            ComVar.CurUserPrograms = ComVar.AllUserPrograms.GetCurUserPrograms();
+            ComVar.CurUserPrograms.AutoUseProgram();
+        }
+
+        /// <summary>
+        /// 保存配置
+        /// </summary>
+        public static void SaveConfig(string FileName)
+        {
+            ProgramsGroup.SaveToFile(ComVar.AllUserPrograms, FileName);
         }
 
         public static void CheckUpdate()

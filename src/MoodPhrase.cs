@@ -24,7 +24,7 @@ namespace WallPaperCalendar3
         }
 
 
-        private string _Text = "";
+        protected string _Text = "";
         /// <summary>
         /// 文本
         /// </summary>

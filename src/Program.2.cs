@@ -15,6 +15,12 @@ namespace WallPaperCalendar3
             this.IsSingleInstance = true;
         }
 
+        [STAThread]
+        public static void Main(string[] args)
+        {
+            new Single().Run(args);
+        }
+
         private App CurApp;
         protected override bool OnStartup(Microsoft.VisualBasic.ApplicationServices.StartupEventArgs eventArgs)
         {

@@ -1,6 +1,5 @@
 namespace WallPaperCalendar3
 {
-    using DataCenter;
     using System;
     using System.CodeDom.Compiler;
     using System.ComponentModel;

@@ -14,7 +14,6 @@ using System.Resources;
 using System.Globalization;
 using System.Linq.Expressions;
 using System.Drawing;
-using ComMgs;
 using WallPaperCalendar3.Properties;
 
 namespace WallPaperCalendar3
