@@ -115,10 +115,7 @@ namespace WallPaperCalendar3
         /// </summary>
         public void Apply()
         {
-            using (Bitmap b = BuildImage(DateTime.Today))
-            {
-                b.Save(ComVar.NewWallPaper, ImageFormat.Bmp);
-            }
+            SaveImage(ComVar.NewWallPaper, ImageFormat.Bmp);
             if (File.Exists(ComVar.NewWallPaper))
             {
                 ComFun.SystemParametersInfo(20, 1, ComVar.NewWallPaper, 0x3);
@@ -130,9 +127,20 @@ namespace WallPaperCalendar3
         /// </summary>
         public void Build()
         {
+            SaveImage(ComVar.WallPaperPath + _ID + ".jpg", ImageFormat.Jpeg);
+        }
+
+        /// <summary>
+        /// 把今天的壁纸保存到文件
+        /// </summary>
+        private void SaveImage(string FileName, ImageFormat Format)
+        {
             using (Bitmap b = BuildImage(DateTime.Today))
             {
-                b.Save(Path.Combine(ComVar.WallPaperPath, _ID + ".jpg"), ImageFormat.Jpeg);
+                using (FileStream fs = new FileStream(FileName, FileMode.Create))
+                {
+                    b.Save(fs, Format);
+                }
             }
         }
 

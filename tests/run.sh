@@ -12,6 +12,7 @@ OUT=tests/bin/Release/net48
 gcc -shared -fPIC -O2 -o "$OUT/libuser32.so" stubs/win32.c
 cp "$OUT/libuser32.so" "$OUT/libUser32.so"
 cp "$OUT/libuser32.so" "$OUT/libgdi32.so"
+cp "tests/壁纸月历.exe.config" "$OUT/壁纸月历.exe.config"
 
 # Mono refuses reference assemblies; with the attribute's name changed it reads their
 # metadata, which it needs to lay out classes whose members name WPF types. No WPF code runs.
@@ -26,4 +27,4 @@ done
 export MONO_IOMAP=all
 export HOME="${TEST_HOME:-$(mktemp -d)}"
 xvfb-run -a mono "$PKG/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
-  "$OUT/WallPaperCalendar3.Tests.dll" -parallel none "$@"
+  "$OUT/WallPaperCalendar3.Tests.dll" -noshadow -parallel none "$@"
