@@ -442,7 +442,37 @@ namespace WallPaperCalendar3
                 ComVar.AllUserPrograms = new ProgramsGroup();
             }
             ComVar.CurUserPrograms = ComVar.AllUserPrograms.GetCurUserPrograms();
+            // 没有系统节日时填入；删除用户节日中已过期且标为自动删除的节日
+            if (ComVar.AllUserPrograms.SysFextivals.Count == 0)
+            {
+                ComVar.AllUserPrograms.SysFextivals.Add("公共节日", GetSystemFestivals());
+            }
+            foreach (Festivals Fes in ComVar.CurUserPrograms.UserFestivals.Values)
+            {
+                Fes.RemoveAll(Fe => Fe.AutoDeleteWhenExpired && Fe.IsExpired(DateTime.Today));
+            }
             ComVar.CurUserPrograms.AutoUseProgram();
+        }
+
+        /// <summary>
+        /// 得到系统提供的节日：中国的固定日期节日，每年（名称 月 日）
+        /// </summary>
+        public static Festivals GetSystemFestivals()
+        {
+            string[] Data = { "元旦 1 1", "妇女节 3 8", "植树节 3 12", "劳动节 5 1", "青年节 5 4",
+                "儿童节 6 1", "建党节 7 1", "建军节 8 1", "教师节 9 10", "国庆节 10 1" };
+            Festivals Fes = new Festivals();
+            foreach (string Item in Data)
+            {
+                string[] Parts = Item.Split(' ');
+                Festival Fe = new Festival();
+                Fe.Name = Parts[0];
+                Fe.Year = 0;
+                Fe.Month = int.Parse(Parts[1]);
+                Fe.Day = int.Parse(Parts[2]);
+                Fes.Add(Fe);
+            }
+            return Fes;
         }
 
         /// <summary>
