@@ -443,6 +443,12 @@ namespace WallPaperCalendar3
             }
             ComVar.CurUserPrograms = ComVar.AllUserPrograms.GetCurUserPrograms();
             ComVar.CurUserPrograms.AutoUseProgram();
+            SetAutoRun(ComVar.CurUserPrograms.Preferences.AutoRun);
+            if (ComVar.CurUserPrograms.Preferences.AutoUpdate)
+            {
+                // 后台静默检查，不耽误启动；有新版本时才提示
+                System.Threading.ThreadPool.QueueUserWorkItem(delegate { ZensaTec.ComFunction.CheckUpdateByXmlUrl(false); });
+            }
         }
 
         /// <summary>
@@ -456,6 +462,30 @@ namespace WallPaperCalendar3
         public static void CheckUpdate()
         {
             ZensaTec.ComFunction.CheckUpdateByXmlUrl(true);
+        }
+
+        /// <summary>
+        /// 设置开机自动运行：在当前用户的Run键中写入或删除本程序，失败时提示
+        /// </summary>
+        public static void SetAutoRun(bool AutoRun)
+        {
+            try
+            {
+                RegistryKey key = Registry.CurrentUser.CreateSubKey(ComVar.RunRegPath);
+                if (AutoRun)
+                {
+                    key.SetValue(System.Windows.Forms.Application.ProductName, "\"" + System.Windows.Forms.Application.ExecutablePath + "\"");
+                }
+                else
+                {
+                    key.DeleteValue(System.Windows.Forms.Application.ProductName, false);
+                }
+                key.Close();
+            }
+            catch
+            {
+                System.Windows.Forms.MessageBox.Show(AutoRun ? ComDef.CannotWrite : ComDef.CannotDel);
+            }
         }
 
         /// <summary>

@@ -79,6 +79,9 @@ namespace WallPaperCalendar3 {
 		//主题文件目录
 		public static readonly string ThemeFilePath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\Microsoft\\Windows\\Themes";
 
+		//开机自动运行注册表路径（HKEY_CURRENT_USER 下）
+		public static readonly string RunRegPath = "Software\\Microsoft\\Windows\\CurrentVersion\\Run";
+
 		/// <summary>
 		/// 全体用户配置
 		/// </summary>

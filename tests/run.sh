@@ -25,5 +25,8 @@ done
 
 export MONO_IOMAP=all
 export HOME="${TEST_HOME:-$(mktemp -d)}"
+# ComFun.LoadConfig starts a quiet update check (http://updates.example/): under the tests it
+# goes to a closed local port, never outside. UpdateTests sets its own proxy (stubs/update_server.py).
+export http_proxy=http://127.0.0.1:9
 xvfb-run -a mono "$PKG/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
   "$OUT/WallPaperCalendar3.Tests.dll" -parallel none "$@"
