@@ -132,6 +132,83 @@ namespace WallPaperCalendar3.Tests
             Assert.Equal(applied, pros.LastApplyDate);
         }
 
+        [Theory]
+        [InlineData((int)EnumSwitchingFrequency.None, (int)EnumSwitchingMode.Order, 1, "same")]
+        [InlineData((int)EnumSwitchingFrequency.EveryWeek, (int)EnumSwitchingMode.Order, 1, "none")]
+        [InlineData((int)EnumSwitchingFrequency.EveryWeek, (int)EnumSwitchingMode.Order, 7, "next")]
+        [InlineData((int)EnumSwitchingFrequency.EveryDay, (int)EnumSwitchingMode.Random, 1, "other")]
+        public void SwitchingFollowsFrequencyAndMode(int Frequency, int Mode, int DaysAgo, string Expected)
+        {
+            Programs pros = ComVar.CurUserPrograms;
+            for (int i = 0; i < 3; i++)
+            {
+                pros.Add(NewScheme(i));
+            }
+            pros.Preferences.SwitchingFrequency = (EnumSwitchingFrequency)Frequency;
+            pros.Preferences.SwitchingMode = (EnumSwitchingMode)Mode;
+            pros.LastProgramID = pros[1].ID;
+            DateTime last = DateTime.Today.AddDays(-DaysAgo);
+            pros.LastApplyDate = last;
+
+            pros.AutoUseProgram();
+
+            Assert.Equal(Expected == "none", pros.LastApplyDate == last);
+            switch (Expected)
+            {
+                case "same":
+                case "none":
+                    Assert.Equal(pros[1].ID, pros.LastProgramID);
+                    break;
+                case "next":
+                    Assert.Equal(pros[2].ID, pros.LastProgramID);
+                    break;
+                default:
+                    Assert.NotEqual(pros[1].ID, pros.LastProgramID);
+                    break;
+            }
+        }
+
+        [Fact]
+        public void WallpaperIsLaidOutByStyleAndAlignment()
+        {
+            int W = ComVar.DeskTopWidth, H = ComVar.DeskTopHeight;
+            Bitmap src = new Bitmap(W / 4, H / 8);
+            using (Graphics g = Graphics.FromImage(src))
+            {
+                g.Clear(Color.Red);
+            }
+            Wallpaper wp = new Wallpaper { SourceImage = src, BackColor = Color.Blue };
+            Func<int, int, bool> red = delegate(int x, int y)
+            {
+                using (Bitmap b = wp.BuildImage(DateTime.Today))
+                {
+                    return b.GetPixel(x, y).R > 200;
+                }
+            };
+
+            wp.WallpaperStyle = EnumWallpaperStyle.Tensile;
+            Assert.True(red(0, 0) && red(W - 1, H - 1));
+            wp.WallpaperStyle = EnumWallpaperStyle.KeepSize;
+            wp.WallpaperAlignment = EnumWallpaperAlignment.Center;
+            Assert.True(red(W / 2, H / 2) && !red(2, 2) && !red(W / 2, H / 2 - H / 8));
+            wp.WallpaperAlignment = EnumWallpaperAlignment.RightBottom;
+            Assert.True(red(W - 1, H - 1) && !red(W - 1 - W / 4 - 2, H - 1));
+            wp.WallpaperAlignment = EnumWallpaperAlignment.Spelling;
+            Assert.True(red(W - 1, H - 1) && red(W / 2, H / 2));
+            wp.WallpaperStyle = EnumWallpaperStyle.KeepProportion;
+            wp.WallpaperAlignmentGeometric = EnumWallpaperAlignmentGeometric.WidthEqualAndCenter;
+            Assert.True(red(0, H / 2) && red(W - 1, H / 2) && !red(W / 2, 2) && !red(W / 2, H - 3));
+        }
+
+        [Fact]
+        public void ImportOfAFileThatIsNoSchemeGivesNull()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            File.WriteAllText(file, "not a scheme");
+            Assert.Null(Program.LoadFromFile(file));
+            Assert.Null(Programs.LoadFromFile(file));
+        }
+
         [Fact]
         public void BuildAllWritesOnePicturePerSelectedScheme()
         {
