@@ -96,7 +96,7 @@ namespace WallPaperCalendar3
             {
                 foreach (ProgramElement Ele in Elements)
                 {
-                    if (Ele != null && Ele.Visible)
+                    if (Ele.Visible)
                     {
                         Ele.Shadow = _Shadow;
                         Ele.DrawByDate(ref g, Date);
