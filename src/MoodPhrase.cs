@@ -55,11 +55,21 @@ namespace WallPaperCalendar3
 
 
         /// <summary>
-        /// Returns a 1x1 bitmap when either side of Size is zero, because a Bitmap cannot be
-        /// created with a zero width or height.
+        /// The bitmap takes the measured text size. Returns a 1x1 bitmap when either side of
+        /// that size is zero, because a Bitmap cannot be created with a zero width or height.
         /// </summary>
         public override Bitmap BuildImage(DateTime Date)
         {
+            //计算字符串尺寸
+            using (Bitmap one = new Bitmap(1, 1))
+            using (Graphics mg = Graphics.FromImage(one))
+            {
+                mg.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
+                SizeF sizef = mg.MeasureString(_Text, _FontStyle.Font);
+                // _Size becomes the measured text size, rounded up so no glyph is clipped; for
+                // example 83.2 x 24.6 becomes 84 x 25.
+                _Size = new Size((int)Math.Ceiling(sizef.Width), (int)Math.Ceiling(sizef.Height));
+            }
             if (Size.Width.Equals(0) || Size.Height.Equals(0))
             {
                 return new Bitmap(1, 1);
@@ -74,13 +84,6 @@ namespace WallPaperCalendar3
                 g.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.HighQuality;
                 g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
                 g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
-
-                //计算字符串尺寸
-                SizeF sizef = g.MeasureString(_Text, _FontStyle.Font);
-                // _Size becomes the measured text size, rounded up so no glyph is clipped; for
-                // example 83.2 x 24.6 becomes 84 x 25. The bitmap above was already created with
-                // the earlier Size.
-                _Size = new Size((int)Math.Ceiling(sizef.Width), (int)Math.Ceiling(sizef.Height));
 
                 Rectangle rect = new Rectangle(0,0,_Size.Width,_Size.Height);
 

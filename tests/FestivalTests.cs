@@ -96,24 +96,43 @@ namespace WallPaperCalendar3.Tests
             Assert.Equal(sys.Count, kept.Count);
         }
 
+        static bool SameAround(Bitmap A, Bitmap B, Point At)
+        {
+            for (int x = 0; x < 300; x++)
+            {
+                for (int y = 0; y < 120; y++)
+                {
+                    if (A.GetPixel(At.X + x, At.Y + y) != B.GetPixel(At.X + x, At.Y + y))
+                    {
+                        return false;
+                    }
+                }
+            }
+            return true;
+        }
+
         [Fact]
-        public void FestivalPhraseShowsTheDaysFestival()
+        public void FestivalPhraseShowsTheDaysFestivalAtItsFontSize()
         {
             ComFun.LoadConfig(NewFile(".cfg"));
             Program pro = ComFun.GetSystemPrograms()[0];
-            FestivalPhrase phrase = pro.FestivalPhrase;
-            phrase.Shadow = pro.Shadow;
+            pro.Calendar.Visible = false;
+            pro.MoodPhrase.Visible = false;
+            Point at = pro.FestivalPhrase.Location;
+            DateTime newYear = new DateTime(2031, 1, 1);
 
-            using (Bitmap b = phrase.BuildImage(new DateTime(2030, 10, 1)))
+            pro.BuildImage(new DateTime(2030, 10, 1)).Dispose();
+            Assert.Equal("国庆节", pro.FestivalPhrase.Text);
+            // 前一天的文本更长：第一次画元旦也须与再画一次相同，不被挤压
+            using (Bitmap first = pro.BuildImage(newYear))
+            using (Bitmap again = pro.BuildImage(newYear))
+            using (Bitmap none = pro.BuildImage(new DateTime(2030, 10, 2)))
             {
-                Assert.Equal("国庆节", phrase.Text);
-                Assert.Contains(Enumerable.Range(0, b.Width), x => b.GetPixel(x, b.Height / 2).A > 0);
+                Assert.True(SameAround(first, again, at));
+                Assert.Equal("", pro.FestivalPhrase.Text);
+                Assert.False(SameAround(again, none, at));
             }
-            using (Bitmap b = phrase.BuildImage(new DateTime(2030, 10, 2)))
-            {
-                Assert.Equal("", phrase.Text);
-                Assert.Equal(1, b.Width);
-            }
+            Assert.Equal(1, pro.FestivalPhrase.BuildImage(new DateTime(2030, 10, 2)).Width);
         }
     }
 }
