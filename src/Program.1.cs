@@ -119,6 +119,8 @@ namespace WallPaperCalendar3
             if (File.Exists(ComVar.NewWallPaper))
             {
                 ComFun.SystemParametersInfo(20, 1, ComVar.NewWallPaper, 0x3);
+                // 结束预览时恢复的是应用的壁纸
+                ComVar.RegWallpaperFileName = ComVar.NewWallPaper;
             }
         }
 
@@ -167,7 +169,7 @@ namespace WallPaperCalendar3
         }
 
         /// <summary>
-        /// 结束预览，恢复桌面原来的壁纸
+        /// 结束预览，恢复桌面原来的壁纸；其间应用过方案则恢复应用的壁纸
         /// </summary>
         public void EndPreview(DateTime Date)
         {

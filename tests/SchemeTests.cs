@@ -111,6 +111,25 @@ namespace WallPaperCalendar3.Tests
         }
 
         [Fact]
+        public void EndingAPreviewPutsBackTheRecordedWallpaperUnlessASchemeWasApplied()
+        {
+            Microsoft.Win32.Registry.SetValue(ComVar.RegPath, ComVar.RegWallpaper, "my-wallpaper.png");
+            Program pro = NewScheme(0);
+            ComVar.CurUserPrograms.Add(pro);
+            pro.BeginPreview(DateTime.Today);
+            pro.EndPreview(DateTime.Today);
+            Assert.Equal("my-wallpaper.png", DesktopWallpaper());
+
+            pro.BeginPreview(DateTime.Today);
+            ComVar.CurUserPrograms.UseProgram(pro);
+            pro.EndPreview(DateTime.Today);
+            Assert.Equal(ComVar.NewWallPaper, DesktopWallpaper());
+            // 切换到壁纸管理页时再次结束预览
+            pro.EndPreview(DateTime.Today);
+            Assert.Equal(ComVar.NewWallPaper, DesktopWallpaper());
+        }
+
+        [Fact]
         public void AutoUseProgramSwitchesToNextOnlyWhenTheDayChanged()
         {
             Programs pros = ComVar.CurUserPrograms;
