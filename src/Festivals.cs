@@ -37,6 +37,7 @@ namespace WallPaperCalendar3
             Festivals rs = null;
             FileStream p = new FileStream(FileName, FileMode.OpenOrCreate);
             BinaryFormatter b = new BinaryFormatter();
+            b.Binder = new ZensaTec.Data.DataBinder();
             try
             {
                 rs = (Festivals)b.Deserialize(p);

@@ -207,7 +207,7 @@ namespace WallPaperCalendar3
             FileStream fs = new FileStream(FileName, FileMode.Open);
             try
             {
-                rev = (Program)new BinaryFormatter().Deserialize(fs);
+                rev = (Program)new BinaryFormatter { Binder = new ZensaTec.Data.DataBinder() }.Deserialize(fs);
             }
             catch
             {

@@ -322,6 +322,7 @@ namespace WallPaperCalendar3
             Programs rev = null;
             System.IO.FileStream fs = new System.IO.FileStream(FileName, System.IO.FileMode.OpenOrCreate);
             System.Runtime.Serialization.Formatters.Binary.BinaryFormatter b = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            b.Binder = new ZensaTec.Data.DataBinder();
             try
             {
                 try

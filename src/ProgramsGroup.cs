@@ -56,6 +56,7 @@ namespace WallPaperCalendar3
             FileStream fs = new FileStream(FileName, FileMode.OpenOrCreate);
 
             BinaryFormatter binFormat = new BinaryFormatter();
+            binFormat.Binder = new ZensaTec.Data.DataBinder();
 
             try
             {

@@ -1,11 +1,52 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Serialization;
 
 namespace ZensaTec.Data
 {
+    /// <summary>
+    /// 读入二进制数据时只认本程序的类型及其数据所用的系统类型；文件可能来自程序之外，其它类型一律拒绝
+    /// </summary>
+    public class DataBinder : SerializationBinder
+    {
+        static readonly Type[] SystemTypes = { typeof(string), typeof(List<>), typeof(Dictionary<,>), typeof(KeyValuePair<,>),
+            EqualityComparer<string>.Default.GetType().GetGenericTypeDefinition(), typeof(System.Drawing.Font),
+            typeof(System.Drawing.FontStyle), typeof(System.Drawing.GraphicsUnit), typeof(System.Drawing.Color),
+            typeof(System.Drawing.Bitmap), typeof(System.Drawing.Point), typeof(System.Drawing.Size),
+            typeof(System.Windows.Forms.AnchorStyles), typeof(System.Windows.Point), typeof(System.Windows.Size) };
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type t = Type.GetType(typeName + ", " + assemblyName, System.Reflection.Assembly.Load, null, true);
+            if (!IsAllowed(t))
+            {
+                throw new SerializationException("不能读入的类型：" + t.FullName);
+            }
+            return t;
+        }
+
+        static bool IsAllowed(Type t)
+        {
+            if (t.IsArray)
+            {
+                return IsAllowed(t.GetElementType());
+            }
+            if (t.IsPrimitive || t.Assembly == typeof(DataBinder).Assembly)
+            {
+                return true;
+            }
+            if (!t.IsGenericType)
+            {
+                return Array.IndexOf(SystemTypes, t) >= 0;
+            }
+            return Array.IndexOf(SystemTypes, t.GetGenericTypeDefinition()) >= 0 && Array.TrueForAll(t.GetGenericArguments(), IsAllowed);
+        }
+    }
+
     [Serializable()]
     public class Data : ITornerenData, IDisposable, ICloneable
     {
@@ -51,13 +92,15 @@ namespace ZensaTec.Data
             }
         }
 
-        public static void SaveToByte(Data sou, byte[] SaveByte)
+        public static void SaveToByte(Data sou, ref byte[] SaveByte)
         {
             Stream fs = new MemoryStream();
             try
             {
                 SaveToStream(sou, fs);
                 fs.Position = 0;
+                // 数组改为数据的实际长度，调用者事先不必知道序列化后的大小
+                Array.Resize(ref SaveByte, Convert.ToInt32(fs.Length));
                 fs.Read(SaveByte, 0, Convert.ToInt32(fs.Length));
             }
             finally
@@ -83,6 +126,7 @@ namespace ZensaTec.Data
         public static void LoadFromStream(ref Data des, Stream ReadStream)
         {
             BinaryFormatter bFormatter = new BinaryFormatter();
+            bFormatter.Binder = new DataBinder();
             try
             {
                 des = (Data)bFormatter.Deserialize(ReadStream);
@@ -218,13 +262,15 @@ namespace ZensaTec.Data
             }
         }
 
-        public static void SaveToByte(DataList sou, byte[] SaveByte)
+        public static void SaveToByte(DataList sou, ref byte[] SaveByte)
         {
             Stream fs = new MemoryStream();
             try
             {
                 SaveToStream(sou, fs);
                 fs.Position = 0;
+                // 数组改为数据的实际长度，调用者事先不必知道序列化后的大小
+                Array.Resize(ref SaveByte, Convert.ToInt32(fs.Length));
                 fs.Read(SaveByte, 0, Convert.ToInt32(fs.Length));
             }
             finally
@@ -250,6 +296,7 @@ namespace ZensaTec.Data
         public static void LoadFromStream(ref DataList des, Stream ReadStream)
         {
             BinaryFormatter bFormatter = new BinaryFormatter();
+            bFormatter.Binder = new DataBinder();
             try
             {
                 des = (DataList)bFormatter.Deserialize(ReadStream);
@@ -344,7 +391,7 @@ namespace ZensaTec.Data
                     while (Count > 0)
                     {
                         int i = Count - 1;
-                        Data objItem = (Data)this[i];
+                        IDisposable objItem = (IDisposable)this[i];
                         objItem.Dispose();
                         objItem = null;
                         RemoveAt(i);
@@ -397,13 +444,15 @@ namespace ZensaTec.Data
             }
         }
 
-        public static void SaveToByte(DataListEx sou, byte[] SaveByte)
+        public static void SaveToByte(DataListEx sou, ref byte[] SaveByte)
         {
             Stream fs = new MemoryStream();
             try
             {
                 SaveToStream(sou, fs);
                 fs.Position = 0;
+                // 数组改为数据的实际长度，调用者事先不必知道序列化后的大小
+                Array.Resize(ref SaveByte, Convert.ToInt32(fs.Length));
                 fs.Read(SaveByte, 0, Convert.ToInt32(fs.Length));
             }
             finally
@@ -429,6 +478,7 @@ namespace ZensaTec.Data
         public static void LoadFromStream(ref DataListEx des, Stream ReadStream)
         {
             BinaryFormatter bFormatter = new BinaryFormatter();
+            bFormatter.Binder = new DataBinder();
             try
             {
                 des = (DataListEx)bFormatter.Deserialize(ReadStream);
@@ -523,7 +573,7 @@ namespace ZensaTec.Data
                     while (Count > 0)
                     {
                         int i = Count - 1;
-                        Data objItem = (Data)this[i];
+                        IDisposable objItem = (IDisposable)this[i];
                         objItem.Dispose();
                         objItem = null;
                         RemoveAt(i);
@@ -576,13 +626,15 @@ namespace ZensaTec.Data
             }
         }
 
-        public static void SaveToByte(DataListNew sou, byte[] SaveByte)
+        public static void SaveToByte(DataListNew sou, ref byte[] SaveByte)
         {
             Stream fs = new MemoryStream();
             try
             {
                 SaveToStream(sou, fs);
                 fs.Position = 0;
+                // 数组改为数据的实际长度，调用者事先不必知道序列化后的大小
+                Array.Resize(ref SaveByte, Convert.ToInt32(fs.Length));
                 fs.Read(SaveByte, 0, Convert.ToInt32(fs.Length));
             }
             finally
@@ -608,6 +660,7 @@ namespace ZensaTec.Data
         public static void LoadFromStream(ref DataListNew des, Stream ReadStream)
         {
             BinaryFormatter bFormatter = new BinaryFormatter();
+            bFormatter.Binder = new DataBinder();
             try
             {
                 des = (DataListNew)bFormatter.Deserialize(ReadStream);
