@@ -69,6 +69,9 @@ namespace WallPaperCalendar3.Tests
 
             Serve("另一个程序", "9.0.0.0");
             Assert.Null(ComFunction.GetNewVersionInfoByXmlUrl());
+
+            // 下载失败（服务器没有二进制列表）是检查失败，不是没有新版本
+            Assert.ThrowsAny<WebException>(() => ComFunction.GetNewVersionInfo());
         }
 
         [Fact]

@@ -41,6 +41,8 @@ namespace ZensaTec
             catch
             {
                 fs.Close();
+                // 下载失败交给调用者（检查更新时提示失败），不当作没有新版本
+                throw;
             }
             return d;
         }
@@ -124,7 +126,12 @@ namespace ZensaTec
 
         public static void OpenLink(string Url)
         {
-            System.Diagnostics.Process.Start(Url);
+            // 只打开网址：更新文件来自网络，其它内容（程序、文件）不启动
+            Uri u;
+            if (Uri.TryCreate(Url, UriKind.Absolute, out u) && (u.Scheme == Uri.UriSchemeHttp || u.Scheme == Uri.UriSchemeHttps))
+            {
+                System.Diagnostics.Process.Start(u.AbsoluteUri);
+            }
         }
         /// <summary>
         /// 检查更新
