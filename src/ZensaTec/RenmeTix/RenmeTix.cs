@@ -47,6 +47,7 @@ namespace ZensaTec.RenmeTix
             // is multiplied by Opacity; 0.5 turns alpha 255 into about 127.
             ClrMat.Matrix33 = Opacity;
             imgAttr.SetColorMatrix(ClrMat);
+            using (imgAttr)
             using (Graphics g = Graphics.FromImage(destImage))
             {
                 // SourceCopy writes the scaled alpha straight into the new bitmap instead of

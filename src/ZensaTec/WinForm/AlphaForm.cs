@@ -132,6 +132,10 @@ namespace ZensaTec.WinForm
         void AlphaForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             IsClosing = true;
+            // The fade and snap-back timers stop with the form, so they no longer tick on it.
+            ShowTimerUp.Enabled = false;
+            ShowTimerDown.Enabled = false;
+            BackPos.Enabled = false;
         }
 
 
@@ -255,6 +259,8 @@ namespace ZensaTec.WinForm
             {
                 this.OldAlphaValue = this.AlphaValue;
             }
+            // A running fade-out stops, so the two timers never adjust AlphaValue at the same time.
+            ShowTimerDown.Enabled = false;
             // Hover fade-in runs only when AlphaValueChange is set.
             ShowTimerUp.Enabled = this.AlphaValueChange;
             
@@ -365,9 +371,10 @@ namespace ZensaTec.WinForm
             //窗体通过CanSize获得resize情况
             if (m.Msg == WM_NCHITTEST && CanSize == true)
             {
-                // lParam packs the screen X in the low word and Y in the high word; it is
-                // converted to client coordinates next.
-                Point formPoint = new Point((int)m.LParam & 0xFFFF, (int)m.LParam >> 16 & 0xFFFF);
+                // lParam packs the screen X in the low word and Y in the high word, each signed
+                // (negative left of or above the primary monitor); it is converted to client
+                // coordinates next.
+                Point formPoint = new Point((short)m.LParam.ToInt64(), (short)(m.LParam.ToInt64() >> 16));
                 //转换坐标
                 formPoint = PointToClient(formPoint);
                 //以下判断鼠标位置，改变鼠标的Cursor
