@@ -685,11 +685,12 @@ namespace WallPaperCalendar3 {
 							handled = true;
 							return new IntPtr(17);
 						}
-						// Inside the left strip (5 px) or right strip (10 px), no top or bottom
-						// code is returned and the message falls through to default handling.
-						// Outside them, the top 5 px give HTTOP (12) and the bottom 10 px give
-						// HTBOTTOM (15). With Top = 100, a Y of 104 hits the top edge.
+						// The left strip (5 px) gives HTLEFT (10) and the right strip (10 px) gives
+						// HTRIGHT (11). Outside them, the top 5 px give HTTOP (12) and the bottom
+						// 10 px give HTBOTTOM (15). With Top = 100, a Y of 104 hits the top edge.
 						if (mousePoint.X - Left <= bThicknessLeft || ActualWidth + Left - mousePoint.X <= bThicknessRight) {
+							handled = true;
+							return new IntPtr(mousePoint.X - Left <= bThicknessLeft ? 10 : 11);
 						} else {
 							if (mousePoint.Y - this.Top <= bThicknessTop) {
 								handled = true;
