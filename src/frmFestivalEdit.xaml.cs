@@ -182,14 +182,19 @@ namespace WallPaperCalendar3
                 edtFestivalName.Focus();
                 return;
             }
+            // The values are checked on a new festival first, so the caller's object is written
+            // only when they are accepted.
+            Festival Target = _CurData;
+            _CurData = new Festival();
             FormToData();
-            // FormToData has already written into _CurData, so the caller's object holds the
-            // edited values even when this check rejects them.
-            if (_CurData.IsExpired(DateTime.Today))
+            bool Expired = _CurData.IsExpired(DateTime.Today);
+            _CurData = Target;
+            if (Expired)
             {
                 labErrInfo.Text = "输入的时间已过期！";
                 return;
             }
+            FormToData();
             DialogResult = true;
         }
 
