@@ -167,13 +167,22 @@ namespace WallPaperCalendar3
         }
 
         /// <summary>
-        /// Acts on the current expanded group, not on the sender.
+        /// Acts on the group whose delete button was clicked (the sender), expanded or not.
         /// </summary>
         void btnDelete_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            if (CurItem != null)
+            ucFestivalGroup GroupItem = null;
+            foreach (ucFestivalGroup item in pnlFestivalGroupList.Children)
             {
-                if (CurItem.IsSystemFestival)
+                if (item.btnDelete.Equals(sender))
+                {
+                    GroupItem = item;
+                    break;
+                }
+            }
+            if (GroupItem != null)
+            {
+                if (GroupItem.IsSystemFestival)
                 {
                     MessageBox.Show("系统节日不可删除！");
                     return;
@@ -182,7 +191,7 @@ namespace WallPaperCalendar3
                 {
                     // Removes the group by its key, then rebuilds the whole list from the program
                     // data.
-                    ComVar.CurUserPrograms.UserFestivals.Remove(CurItem.CurFestivals.Key);
+                    ComVar.CurUserPrograms.UserFestivals.Remove(GroupItem.CurFestivals.Key);
                     DateToForm();
                 }
             }
