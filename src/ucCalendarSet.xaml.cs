@@ -20,16 +20,19 @@ namespace WallPaperCalendar3
         {
             InitializeComponent();
             _Element = Element;
-            _Element.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(_Element_PropertyChanged);
-            edtTop.TextChanged += new TextChangedEventHandler(Location_TextChanged);
-            edtLeft.TextChanged += new TextChangedEventHandler(Location_TextChanged);
-            edtWidth.TextChanged += new TextChangedEventHandler(Size_TextChanged);
-            edtHeight.TextChanged += new TextChangedEventHandler(Size_TextChanged);
-            edtTop.KeyDown += new KeyEventHandler(TextKeyDown);
-            edtLeft.KeyDown += new KeyEventHandler(TextKeyDown);
-            edtWidth.KeyDown += new KeyEventHandler(TextKeyDown);
-            edtHeight.KeyDown += new KeyEventHandler(TextKeyDown);
-            this.Loaded += new RoutedEventHandler(ucCalendarSet_Loaded);
+            if (_Element != null)
+            {
+                _Element.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(_Element_PropertyChanged);
+                edtTop.TextChanged += new TextChangedEventHandler(Location_TextChanged);
+                edtLeft.TextChanged += new TextChangedEventHandler(Location_TextChanged);
+                edtWidth.TextChanged += new TextChangedEventHandler(Size_TextChanged);
+                edtHeight.TextChanged += new TextChangedEventHandler(Size_TextChanged);
+                edtTop.KeyDown += new KeyEventHandler(TextKeyDown);
+                edtLeft.KeyDown += new KeyEventHandler(TextKeyDown);
+                edtWidth.KeyDown += new KeyEventHandler(TextKeyDown);
+                edtHeight.KeyDown += new KeyEventHandler(TextKeyDown);
+                this.Loaded += new RoutedEventHandler(ucCalendarSet_Loaded);
+            }
         }
 
         void TextKeyDown(object sender, KeyEventArgs e)

@@ -19,25 +19,28 @@ namespace WallPaperCalendar3
             InitializeComponent();
 
             _Element = Element;
-            _Element.PropertyChanged += _Element_PropertyChanged;
+            if (_Element != null)
+            {
+                _Element.PropertyChanged += _Element_PropertyChanged;
 
-            cbVisible.Checked += cbVisible_Checked;
-            cbVisible.Unchecked += cbVisible_Unchecked;
-            edtText.KeyDown += edtText_KeyDown;
-            edtText.TextChanged += edtText_TextChanged;
-            edtText.LostFocus += edtText_LostFocus;
-            btnFontStyle.Click += btnFontStyle_Click;
+                cbVisible.Checked += cbVisible_Checked;
+                cbVisible.Unchecked += cbVisible_Unchecked;
+                edtText.KeyDown += edtText_KeyDown;
+                edtText.TextChanged += edtText_TextChanged;
+                edtText.LostFocus += edtText_LostFocus;
+                btnFontStyle.Click += btnFontStyle_Click;
 
-            edtTop.TextChanged += Location_TextChanged;
-            edtLeft.TextChanged += Location_TextChanged;
-            edtWidth.TextChanged += Size_TextChanged;
-            edtHeight.TextChanged += Size_TextChanged;
-            edtTop.KeyDown += TextKeyDown;
-            edtLeft.KeyDown += TextKeyDown;
-            edtWidth.KeyDown += TextKeyDown;
-            edtHeight.KeyDown += TextKeyDown;
+                edtTop.TextChanged += Location_TextChanged;
+                edtLeft.TextChanged += Location_TextChanged;
+                edtWidth.TextChanged += Size_TextChanged;
+                edtHeight.TextChanged += Size_TextChanged;
+                edtTop.KeyDown += TextKeyDown;
+                edtLeft.KeyDown += TextKeyDown;
+                edtWidth.KeyDown += TextKeyDown;
+                edtHeight.KeyDown += TextKeyDown;
 
-            Loaded += ucMoodPhraseSet_Loaded;
+                Loaded += ucMoodPhraseSet_Loaded;
+            }
         }
 
 
@@ -91,11 +94,11 @@ namespace WallPaperCalendar3
             if (!_IsDataToForm)
             {
                 (_Element as MoodPhrase).SetProperty(this, "Visible", true);
-                gMain.IsEnabled = true;
-                if (!expHeader.IsExpanded)
-                {
-                    expHeader.IsExpanded = true;
-                }
+            }
+            gMain.IsEnabled = true;
+            if (!expHeader.IsExpanded)
+            {
+                expHeader.IsExpanded = true;
             }
         }
 
@@ -104,11 +107,11 @@ namespace WallPaperCalendar3
             if (!_IsDataToForm)
             {
                 (_Element as MoodPhrase).SetProperty(this, "Visible", false);
-                gMain.IsEnabled = false;
-                if (expHeader.IsExpanded)
-                {
-                    expHeader.IsExpanded = false;
-                }
+            }
+            gMain.IsEnabled = false;
+            if (expHeader.IsExpanded)
+            {
+                expHeader.IsExpanded = false;
             }
         }
 
