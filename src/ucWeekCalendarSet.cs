@@ -153,6 +153,7 @@ namespace WallPaperCalendar3
                     (this._Element as WeekCalendar).WeekEndColor = dialog.Color;
                     (this._Element as WeekCalendar).TodayColor = dialog.Color;
                     (this._Element as WeekCalendar).WeekNumStyle.Color = dialog.Color;
+                    (this._Element as WeekCalendar).SetProperty(this, "WeekNumStyle", (this._Element as WeekCalendar).WeekNumStyle);
                 }
             }
         }
@@ -276,8 +277,8 @@ namespace WallPaperCalendar3
             if (!this._IsDataToForm)
             {
                 (this._Element as WeekCalendar).SetProperty(this, "ShowCnCander", true);
-                this.cmbCnSpace.IsEnabled = true;
             }
+            this.cmbCnSpace.IsEnabled = true;
         }
 
         private void cbShowCnCander_Unchecked(object sender, RoutedEventArgs e)
@@ -285,8 +286,8 @@ namespace WallPaperCalendar3
             if (!this._IsDataToForm)
             {
                 (this._Element as WeekCalendar).SetProperty(this, "ShowCnCander", false);
-                this.cmbCnSpace.IsEnabled = false;
             }
+            this.cmbCnSpace.IsEnabled = false;
         }
 
         private void cbShowToday_Checked(object sender, RoutedEventArgs e)

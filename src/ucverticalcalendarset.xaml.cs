@@ -591,8 +591,9 @@ namespace WallPaperCalendar3
         /// </summary>
         private void btnAllColor_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            // The six text styles get the chosen color directly. No SetProperty call is made, and
-            // the weekend and today swatch colors are left as they are.
+            // The six text styles get the chosen color; the weekend and today swatch colors are
+            // left as they are. The closing SetProperty call raises PropertyChanged, so the
+            // calendar is redrawn with the new color.
             using (System.Windows.Forms.ColorDialog ff = new System.Windows.Forms.ColorDialog())
             {
                 if (ff.ShowDialog() == System.Windows.Forms.DialogResult.OK)
@@ -604,6 +605,7 @@ namespace WallPaperCalendar3
                     cele.CnDayStyle.Color = ff.Color;
                     cele.WeekStyle.Color = ff.Color;
                     cele.FestivalStyle.Color = ff.Color;
+                    cele.SetProperty(this, "FestivalStyle", cele.FestivalStyle);
                 }
             }
         }
