@@ -199,8 +199,8 @@ namespace WallPaperCalendar3
             if (!_IsDataToForm)
             {
                 (_Element as HorizontalCalendar).SetProperty(this, "ShowCnCander", false);
-                cmbCnSpace.IsEnabled = false;
             }
+            cmbCnSpace.IsEnabled = false;
         }
 
         private void cbShowCnCander_Checked(object sender, RoutedEventArgs e)
@@ -208,8 +208,8 @@ namespace WallPaperCalendar3
             if (!_IsDataToForm)
             {
                 (_Element as HorizontalCalendar).SetProperty(this, "ShowCnCander", true);
-                cmbCnSpace.IsEnabled = true;
             }
+            cmbCnSpace.IsEnabled = true;
         }
 
         private void TextKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
