@@ -79,12 +79,15 @@ namespace WallPaperCalendar3
             {
                 graphics.DrawImage(thumbnail, 0, 0, newWidth, newHeight);
             }
+            thumbnail.Dispose();
             MemoryStream stream = new MemoryStream();
             bitmap2.Save(stream, ImageFormat.Bmp);
+            bitmap2.Dispose();
             BitmapImage image2 = new BitmapImage();
             image2.BeginInit();
             image2.StreamSource = new MemoryStream(stream.ToArray());
             image2.EndInit();
+            stream.Dispose();
 
             this.previewImage.Source = image2;
         }

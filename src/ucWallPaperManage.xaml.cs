@@ -522,8 +522,10 @@ namespace WallPaperCalendar3
                     if (sd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                     {
                         this._ActivateProgram.Calendar.Shadow = this._ActivateProgram.Shadow;
-                        System.Drawing.Image Img = this._ActivateProgram.Calendar.BuildImage(DateTime.Today);
-                        Img.Save(sd.FileName, System.Drawing.Imaging.ImageFormat.Png);
+                        using (System.Drawing.Image Img = this._ActivateProgram.Calendar.BuildImage(DateTime.Today))
+                        {
+                            Img.Save(sd.FileName, System.Drawing.Imaging.ImageFormat.Png);
+                        }
                     }
                 }
             }
