@@ -142,6 +142,7 @@ namespace WallPaperCalendar3
                     (_Element as ClassicCalendar).TodayColor = d.Color;
 
                     (_Element as ClassicCalendar).WeekNumStyle.Color = d.Color;
+                    (_Element as ClassicCalendar).SetProperty(this, "WeekNumStyle", (_Element as ClassicCalendar).WeekNumStyle);
                 }
             }
         }
