@@ -80,6 +80,50 @@ namespace WallPaperCalendar3.Tests
             AssertDrawsLunar(cal, cal.CnDayStyle);
         }
 
+        /// <summary>
+        /// 左侧周数栏（x 小于 _BaseSize 12，在 400 宽中不到 12 像素）
+        /// </summary>
+        private static Color[] WeekNumStrip(Calendar Cal, string Date)
+        {
+            using (Bitmap b = Cal.BuildImage(DateTime.Parse(Date)))
+            {
+                Color[] Strip = new Color[10 * b.Height];
+                for (int x = 0; x < 10; x++)
+                    for (int y = 0; y < b.Height; y++)
+                        Strip[x * b.Height + y] = b.GetPixel(x, y);
+                return Strip;
+            }
+        }
+
+        /// <summary>
+        /// 2023-01-01 是周日，周一为首时在首周末列；2022-01-01 是周六，周日为首时在首周末列。
+        /// 两年的1月2日都在第2周，1月都排六行、周数 1 到 6，周数栏须相同
+        /// </summary>
+        private static void AssertSameWeekNumbers(Calendar Cal, Action<EnumWeekOrder> SetWeekOrder)
+        {
+            SetWeekOrder(EnumWeekOrder.Monday);
+            Color[] Monday2023 = WeekNumStrip(Cal, "2023-01-02");
+            SetWeekOrder(EnumWeekOrder.Sunday);
+            Assert.Equal(WeekNumStrip(Cal, "2022-01-02"), Monday2023);
+            Assert.Contains(Monday2023, c => c.A > 0);
+        }
+
+        [Fact]
+        public void WeekNumbersCountFromTheWeekOfJanuaryFirst()
+        {
+            ClassicCalendar cal = (ClassicCalendar)SchemeCalendar(0);
+            cal.ShowToday = false;
+            cal.ShowYear = false;
+            cal.ShowWeekNum = true;
+            AssertSameWeekNumbers(cal, o => cal.WeekOrder = o);
+
+            WeekCalendar week = (WeekCalendar)SchemeCalendar(2);
+            week.ShowToday = false;
+            week.ShowYear = false;
+            week.ShowWeekNum = true;
+            AssertSameWeekNumbers(week, o => week.WeekOrder = o);
+        }
+
         [Fact]
         public void HorizontalCalendarDrawsLunarText()
         {
