@@ -202,9 +202,16 @@ namespace WallPaperCalendar3
         public static void TextBox_KeyDown(object sender, KeyEventArgs e)
         {
             // Only digit keys get through: NumPad0-9, and D0-9 unless the modifier state is
-            // exactly Shift. Every other key is marked handled, including Back, Delete and the
-            // arrows.
+            // exactly Shift, plus the keys that correct or leave the text (Back, Delete, Tab, End,
+            // Home and the arrows). Every other key is marked handled. The boxes that use this take
+            // whole numbers (int.Parse), so the decimal point is not let through and the checks for
+            // it in the digit branches never match.
             TextBox tx = sender as TextBox;
+            if(e.Key == Key.Back || e.Key == Key.Delete || e.Key == Key.Tab || (e.Key >= Key.End && e.Key <= Key.Down))
+            {
+                e.Handled = false;
+                return;
+            }
             if(e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9)
             {
                 if(tx.Text.Contains(".") && e.Key == Key.Decimal)
