@@ -15,7 +15,7 @@ namespace WallPaperCalendar3
             set { _Enabled = value; }
         }
 
-        public static void CopyFrom(Festivals sou, Festivals des)
+        public static void CopyFrom(Festivals sou, ref Festivals des)
         {
             using (Stream s = new MemoryStream())
             {

@@ -63,6 +63,21 @@ namespace WallPaperCalendar3.Tests
         }
 
         [Fact]
+        public void CopyFromGivesTheDestinationACopyOfTheGroup()
+        {
+            Festivals group = new Festivals { NewFestival("纪念日", 2040, 6, 15) };
+            group.Enabled = false;
+            Festivals copy = new Festivals();
+
+            Festivals.CopyFrom(group, ref copy);
+
+            Assert.False(copy.Enabled);
+            Festival f = Assert.Single(copy);
+            Assert.NotSame(group[0], f);
+            Assert.Equal("纪念日 2040-6-15", $"{f.Name} {f.Year}-{f.Month}-{f.Day}");
+        }
+
+        [Fact]
         public void StartRemovesOnlyExpiredFestivalsMarkedForDeletion()
         {
             string file = NewFile(".cfg");
