@@ -86,9 +86,9 @@ namespace WallPaperCalendar3
                     }
                 }
             }
-            if (rs.Length > 0 && rs.Substring(rs.Length - 1, 1) == ConnectionStr)
+            if (rs.Length > 0 && rs.EndsWith(ConnectionStr, StringComparison.Ordinal))
             {
-                rs = rs.Substring(0, rs.Length - 1);
+                rs = rs.Substring(0, rs.Length - ConnectionStr.Length);
             }
             return rs;
         }
