@@ -44,7 +44,11 @@ namespace WallPaperCalendar3
                     g.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.HighQuality;
                     g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
                     g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
-                    g.DrawString("Calendar" + Date.ToShortDateString(), new Font("宋体", 12), new SolidBrush(Color.Red), 0, 0);
+                    using (Font font = new Font("宋体", 12))
+                    using (Brush brush = new SolidBrush(Color.Red))
+                    {
+                        g.DrawString("Calendar" + Date.ToShortDateString(), font, brush, 0, 0);
+                    }
                 }
                 catch { }
                 finally

@@ -87,7 +87,10 @@ namespace WallPaperCalendar3
 
                 Rectangle rect = new Rectangle(0,0,_Size.Width,_Size.Height);
 
-                g.DrawString(_Text, _FontStyle.Font, new SolidBrush(_FontStyle.Color), rect);
+                using (Brush brush = new SolidBrush(_FontStyle.Color))
+                {
+                    g.DrawString(_Text, _FontStyle.Font, brush, rect);
+                }
             }
             catch
             {
