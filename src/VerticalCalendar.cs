@@ -374,9 +374,9 @@ namespace WallPaperCalendar3
                 g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
                 g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
 
-                // When the year is hidden, the header is not drawn, but its height still offsets
-                // the day list below.
-                if (this._YearStyle.Display)
+                // When both the year and the lunar year are hidden, the header is not drawn, but
+                // its height still offsets the day list below.
+                if (this._YearStyle.Display || this._CnYearStyle.Display)
                 {
                     g.DrawImage(bmp_Year, 0, 0, bmp_Year.Width, bmp_Year.Height);
                     using (Pen pen = new Pen(this._YearStyle.Color, 1.5f))

@@ -147,6 +147,13 @@ namespace WallPaperCalendar3.Tests
             cal.ShowToday = false;
             AssertDrawsLunar(cal, cal.CnDayStyle);
 
+            // 公历年不显示时，农历年月仍画在顶上
+            cal.YearStyle.Display = false;
+            cal.CnYearStyle.Display = true;
+            byte[] LunarYear = Picture(cal, "2026-02-17");
+            cal.CnYearStyle.Color = Color.Transparent;
+            Assert.NotEqual(LunarYear, Picture(cal, "2026-02-17"));
+
             byte[] before = Picture(cal, "2026-02-17");
             ComVar.CurUserPrograms.UserFestivals.Add("测试",
                 new Festivals { new Festival { Name = "测试节", Year = 2026, Month = 2, Day = 17 } });
