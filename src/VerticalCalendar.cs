@@ -453,7 +453,7 @@ namespace WallPaperCalendar3
 
             // This bitmap only supplies a Graphics for measuring text, so its size does not
             // matter.
-            Bitmap measureBmp = new Bitmap(200, 200);
+            using (Bitmap measureBmp = new Bitmap(200, 200))
             using (Graphics g = Graphics.FromImage(measureBmp))
             {
                 g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceOver;
@@ -547,7 +547,7 @@ namespace WallPaperCalendar3
         {
             // This bitmap only supplies a Graphics for MeasureString, so its size does not affect
             // results.
-            Bitmap bmp = new Bitmap(300, 50);
+            using (Bitmap bmp = new Bitmap(300, 50))
             using (Graphics g = Graphics.FromImage(bmp))
             {
                 g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceOver;
