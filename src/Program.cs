@@ -300,14 +300,14 @@ namespace WallPaperCalendar3
                     }
                     break;
                 case EnumSwitchingFrequency.EveryWeek:
-                    if (ComVar.Qzsx || DateTime.Today > this._LastApplyDate && this._LastApplyDate.DayOfWeek == DateTime.Today.DayOfWeek)
+                    if (ComVar.Qzsx || DateTime.Today >= this._LastApplyDate.Date.AddDays(7))
                     {
                         CurPro = this.GetNextProgram();
                         this.UseProgram(CurPro);
                     }
                     break;
                 case EnumSwitchingFrequency.EveryMonth:
-                    if (ComVar.Qzsx || DateTime.Today > this._LastApplyDate && this._LastApplyDate.Day == DateTime.Today.Day)
+                    if (ComVar.Qzsx || DateTime.Today >= this._LastApplyDate.Date.AddMonths(1))
                     {
                         CurPro = this.GetNextProgram();
                         this.UseProgram(CurPro);
