@@ -127,6 +127,7 @@ namespace WallPaperCalendar3
             {
                 _PreviewForm.Close();
                 _PreviewForm.Dispose();
+                _PreviewForm.BackgroundImage.Dispose();
                 _PreviewForm = null;
             }
             _PreviewForm = new frmPreview(this);
@@ -140,6 +141,7 @@ namespace WallPaperCalendar3
             {
                 _PreviewForm.Close();
                 _PreviewForm.Dispose();
+                _PreviewForm.BackgroundImage.Dispose();
             }
         }
 
