@@ -15,7 +15,7 @@ namespace WallPaperCalendar3
             set { _Enabled = value; }
         }
 
-        public static void CopyFrom(Festivals sou, Festivals des)
+        public static void CopyFrom(Festivals sou, ref Festivals des)
         {
             using (Stream s = new MemoryStream())
             {
@@ -87,9 +87,9 @@ namespace WallPaperCalendar3
                     }
                 }
             }
-            if (rs.Length > 0 && rs.Substring(rs.Length - 1, 1) == ConnectionStr)
+            if (rs.Length > 0 && rs.EndsWith(ConnectionStr, StringComparison.Ordinal))
             {
-                rs = rs.Substring(0, rs.Length - 1);
+                rs = rs.Substring(0, rs.Length - ConnectionStr.Length);
             }
             return rs;
         }

@@ -374,9 +374,9 @@ namespace WallPaperCalendar3
                 g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
                 g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
 
-                // When the year is hidden, the header is not drawn, but its height still offsets
-                // the day list below.
-                if (this._YearStyle.Display)
+                // When both the year and the lunar year are hidden, the header is not drawn, but
+                // its height still offsets the day list below.
+                if (this._YearStyle.Display || this._CnYearStyle.Display)
                 {
                     g.DrawImage(bmp_Year, 0, 0, bmp_Year.Width, bmp_Year.Height);
                     using (Pen pen = new Pen(this._YearStyle.Color, 1.5f))
@@ -453,7 +453,7 @@ namespace WallPaperCalendar3
 
             // This bitmap only supplies a Graphics for measuring text, so its size does not
             // matter.
-            Bitmap measureBmp = new Bitmap(200, 200);
+            using (Bitmap measureBmp = new Bitmap(200, 200))
             using (Graphics g = Graphics.FromImage(measureBmp))
             {
                 g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceOver;
@@ -547,7 +547,7 @@ namespace WallPaperCalendar3
         {
             // This bitmap only supplies a Graphics for MeasureString, so its size does not affect
             // results.
-            Bitmap bmp = new Bitmap(300, 50);
+            using (Bitmap bmp = new Bitmap(300, 50))
             using (Graphics g = Graphics.FromImage(bmp))
             {
                 g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceOver;
