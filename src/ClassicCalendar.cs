@@ -946,22 +946,11 @@ namespace WallPaperCalendar3
             //计算出本月起始的周数
             DateTime CurYearDate = new DateTime(Year, 1, 1);
             DateTime CurMonthDate = new DateTime(Year, Month, 1);
-            // Week of the year for the month's 1st is Jan 1's column (shifted and wrapped to 0-6
-            // as in DrawOneMonth) plus the day of year, divided by 7 and rounded up. Example:
+            // Week of the year for the month's 1st is Jan 1's column (0-6 in the week order, as
+            // in DrawOneMonth) plus the day of year, divided by 7 and rounded up. Example:
             // Jan 1 on a Sunday in Sunday order and March 1 in a non-leap year (day 60) give
             // 60 / 7 = 8 rem 4, so week 9.
-            int CurWeek = (int)CurYearDate.DayOfWeek;
-            if (WeekOrder == EnumWeekOrder.Saturday)
-            {
-                CurWeek = CurWeek + 1;
-            }
-            else if (WeekOrder == EnumWeekOrder.Monday)
-            {
-                CurWeek = CurWeek - 1;
-            }
-            if (CurWeek < 0) { CurWeek = 6; }
-            if (CurWeek > 6) { CurWeek = 0; }
-            CurWeek = CurWeek + CurMonthDate.DayOfYear;
+            int CurWeek = DayOfWeek(CurYearDate, WeekOrder) + CurMonthDate.DayOfYear;
             // CurWeek is reused here to hold the remainder.
             int CurrentWeek = Math.DivRem(CurWeek, 7, out CurWeek);
             if (CurWeek > 0)

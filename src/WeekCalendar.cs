@@ -757,21 +757,10 @@ namespace WallPaperCalendar3
             DateTime date = new DateTime(Year, Month, Day);
             int weeks = DayOfWeek(date, WeekOrder);
             DateTime sdate = date.AddDays(-weeks);
-            // Adding Jan 1's column to the day of year of the week's first day counts as if the
-            // year's first week were padded back to its first column. Saturday or Monday order
-            // moves that padding by one, wrapped to 0-6 as in DrawWeek.
-            int weekint =(int) yearfirst.DayOfWeek;
-            if (WeekOrder == EnumWeekOrder.Saturday)
-            {
-                weekint = weekint + 1;
-            }
-            else if (WeekOrder == EnumWeekOrder.Monday)
-            {
-                weekint = weekint - 1;
-            }
-            if (weekint < 0) { weekint = 6; }
-            if (weekint > 6) { weekint = 0; }
-            weekint = weekint + sdate.DayOfYear;
+            // Adding Jan 1's column in the week order (as in DrawWeek) to the day of year of the
+            // week's first day counts as if the year's first week were padded back to its first
+            // column.
+            int weekint = DayOfWeek(yearfirst, WeekOrder) + sdate.DayOfYear;
             // DivRem rounds up to whole weeks and reuses weeks for the remainder, so weeks no
             // longer holds the day offset after this line. Example: Jan 1 with DayOfWeek 3 and a
             // week starting on day 12 of the year, Sunday order: 3 + 12 = 15, 15 / 7 = 2 remainder
