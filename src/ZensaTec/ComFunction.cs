@@ -15,7 +15,7 @@ namespace ZensaTec
 
         public static bool UpdateFile(string Url, string LocalFileName)
         {
-            Boolean d = false;
+            Boolean downloaded = false;
 
             if (File.Exists(LocalFileName)) File.Delete(LocalFileName);
             FileStream fs = new FileStream(LocalFileName, FileMode.Create);
@@ -25,18 +25,18 @@ namespace ZensaTec
                 HttpWebRequest req = (HttpWebRequest)WebRequest.Create(Url);
                 long texLen = req.GetResponse().ContentLength;
                 Stream st = req.GetResponse().GetResponseStream();
-                byte[] by = new byte[512];
+                byte[] buffer = new byte[512];
 
                 int osize = 0;
-                osize = st.Read(by, 0, 512);
+                osize = st.Read(buffer, 0, 512);
                 while (osize > 0)
                 {
-                    fs.Write(by, 0, osize); // 写入文件
-                    osize = st.Read(by, 0, 512);
+                    fs.Write(buffer, 0, osize); // 写入文件
+                    osize = st.Read(buffer, 0, 512);
                 }
                 fs.Close();
                 st.Close();
-                d = true;
+                downloaded = true;
             }
             catch
             {
@@ -44,7 +44,7 @@ namespace ZensaTec
                 // 下载失败交给调用者（检查更新时提示失败），不当作没有新版本
                 throw;
             }
-            return d;
+            return downloaded;
         }
 
         /// <summary>
@@ -53,27 +53,27 @@ namespace ZensaTec
         /// <returns></returns>
         public static VersionInfo GetNewVersionInfo()
         {
-            VersionInfo d = null;
+            VersionInfo newVersion = null;
             string RemoteUrl = @"http://updates.example/ZensaTec.sil.rar";
             string LocalFileName = Application.StartupPath + @"\ZensaTec.sil";
 
             if (UpdateFile(RemoteUrl, LocalFileName))
             {
-                DataList xbsx = new DataList();
-                DataList.LoadFromFile(ref xbsx, LocalFileName);
-                AppInfoList xbsxs = xbsx as AppInfoList;
-                foreach (AppInfo i in xbsxs)
+                DataList list = new DataList();
+                DataList.LoadFromFile(ref list, LocalFileName);
+                AppInfoList appInfoList = list as AppInfoList;
+                foreach (AppInfo i in appInfoList)
                 {
                     if (i.AppName == Application.ProductName)
                     {
-                        d = i.NewVersion;
+                        newVersion = i.NewVersion;
                         break;
                     }
                 }
             }
 
             if (File.Exists(LocalFileName)) File.Delete(LocalFileName);
-            return d;
+            return newVersion;
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace ZensaTec
         /// <returns></returns>
         public static VersionInfo GetNewVersionInfoByXml()
         {
-            VersionInfo d = null;
+            VersionInfo newVersion = null;
             string RemoteUrl = @"http://updates.example/AppInfoList.xml";
             string LocalFileName = Application.StartupPath + @"\AppInfoList.xml";
 
@@ -93,14 +93,14 @@ namespace ZensaTec
                 {
                     if (i.AppName == Application.ProductName)
                     {
-                        d = i.NewVersion;
+                        newVersion = i.NewVersion;
                         break;
                     }
                 }
             }
 
             if (File.Exists(LocalFileName)) File.Delete(LocalFileName);
-            return d;
+            return newVersion;
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace ZensaTec
         /// <returns></returns>
         public static VersionInfo GetNewVersionInfoByXmlUrl()
         {
-            VersionInfo d = null;
+            VersionInfo newVersion = null;
             string RemoteUrl = @"http://updates.example/AppInfoList.xml";
             AppInfoList Xml = AppInfoList.LoadFromXmlUrl(RemoteUrl);
 
@@ -117,11 +117,11 @@ namespace ZensaTec
             {
                 if (i.AppName == Application.ProductName)
                 {
-                    d = i.NewVersion;
+                    newVersion = i.NewVersion;
                     break;
                 }
             }
-            return d;
+            return newVersion;
         }
 
         public static void OpenLink(string Url)
