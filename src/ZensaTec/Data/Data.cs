@@ -177,7 +177,7 @@ namespace ZensaTec.Data
             }
         }
 
-        public static void LoadFromXml(Type souType, ref Data sou, string FileName)
+        public static void LoadFromXml(Type souType, ref Data des, string FileName)
         {
             XmlSerializer x = new XmlSerializer(souType);
             FileStream fs = new FileStream(FileName, FileMode.Open);
@@ -185,7 +185,7 @@ namespace ZensaTec.Data
             {
                 try
                 {
-                    sou = (Data)x.Deserialize(fs);
+                    des = (Data)x.Deserialize(fs);
                 }
                 catch
                 {
@@ -347,7 +347,7 @@ namespace ZensaTec.Data
             }
         }
 
-        public static void LoadFromXml(Type souType, ref DataList sou, string FileName)
+        public static void LoadFromXml(Type souType, ref DataList des, string FileName)
         {
             XmlSerializer x = new XmlSerializer(souType);
             FileStream fs = new FileStream(FileName, FileMode.Open);
@@ -355,7 +355,7 @@ namespace ZensaTec.Data
             {
                 try
                 {
-                    sou = (DataList)x.Deserialize(fs);
+                    des = (DataList)x.Deserialize(fs);
                 }
                 catch
                 {
@@ -529,7 +529,7 @@ namespace ZensaTec.Data
             }
         }
 
-        public static void LoadFromXml(Type souType, ref DataListEx sou, string FileName)
+        public static void LoadFromXml(Type souType, ref DataListEx des, string FileName)
         {
             XmlSerializer x = new XmlSerializer(souType);
             FileStream fs = new FileStream(FileName, FileMode.Open);
@@ -537,7 +537,7 @@ namespace ZensaTec.Data
             {
                 try
                 {
-                    sou = (DataListEx)x.Deserialize(fs);
+                    des = (DataListEx)x.Deserialize(fs);
                 }
                 catch
                 {
@@ -711,7 +711,7 @@ namespace ZensaTec.Data
             }
         }
 
-        public static void LoadFromXml(Type souType, ref DataListNew sou, string FileName)
+        public static void LoadFromXml(Type souType, ref DataListNew des, string FileName)
         {
             XmlSerializer x = new XmlSerializer(souType);
             FileStream fs = new FileStream(FileName, FileMode.Open);
@@ -719,7 +719,7 @@ namespace ZensaTec.Data
             {
                 try
                 {
-                    sou = (DataListNew)x.Deserialize(fs);
+                    des = (DataListNew)x.Deserialize(fs);
                 }
                 catch
                 {
