@@ -439,7 +439,7 @@ namespace ZensaTec.WinForm
             uint oldStyle = GetWindowLong(hdl, GWL_EXSTYLE);
             // The extended style is replaced outright with layered + transparent, so mouse input
             // passes through to whatever lies beneath.
-            SetWindowLong(hdl, GWL_EXSTYLE, (uint)(WS_EX_LAYERED | WS_EX_TRANSPARENT));
+            SetWindowLong(hdl, GWL_EXSTYLE, WS_EX_LAYERED | WS_EX_TRANSPARENT);
         }
 
         /// <summary>
