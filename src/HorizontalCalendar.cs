@@ -497,12 +497,12 @@ namespace WallPaperCalendar3
                                 LunarStr = ComAddInfo.LunarMonthText + "月";
                             }
                         }
-                        ChinaCalendar zoomlar0 = new ChinaCalendar(dt);
+                        ChinaCalendar chinaCalendar = new ChinaCalendar(dt);
                         // A solar term name replaces whatever lunar text was chosen above,
                         // including the month name.
-                        if (zoomlar0.GetTermName != "")
+                        if (chinaCalendar.GetTermName != "")
                         {
-                            LunarStr = zoomlar0.GetTermName;
+                            LunarStr = chinaCalendar.GetTermName;
                         }
 
                         using (StringFormat sf = new StringFormat())
@@ -654,8 +654,8 @@ namespace WallPaperCalendar3
 
                                     if (Year_size != System.Drawing.SizeF.Empty)
                                     {
-                                        Rectangle PointF = new Rectangle(Year_size.ToSize().Width, 0, this._OneWidth * Days, this._OneHeight);
-                                        g.DrawString(" " + LunarStr.ToString(), this._CnYearStyle.Font, Cn_Brush, PointF, sf);
+                                        Rectangle LunarRect = new Rectangle(Year_size.ToSize().Width, 0, this._OneWidth * Days, this._OneHeight);
+                                        g.DrawString(" " + LunarStr.ToString(), this._CnYearStyle.Font, Cn_Brush, LunarRect, sf);
                                     }
                                     else
                                     {
