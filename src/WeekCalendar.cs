@@ -472,8 +472,8 @@ namespace WallPaperCalendar3
                             G.TranslateTransform((float)(_OneWidth / 2), (float)(_OneHeight / 2));
                             using (Pen pen = new Pen(TodayColor, 3))
                             {
-                                int mindais = Math.Min(_OneWidth, _OneHeight);
-                                G.DrawEllipse(pen, -mindais/2+3, -mindais/2+3, mindais-6, mindais-6);
+                                int minSide = Math.Min(_OneWidth, _OneHeight);
+                                G.DrawEllipse(pen, -minSide/2+3, -minSide/2+3, minSide-6, minSide-6);
                             }
                             G.ResetTransform();
                             break;
@@ -565,8 +565,8 @@ namespace WallPaperCalendar3
             DateTime sdate = date.AddDays(-weeks);
             int firstweek = 0;
             int days = 7;
-            int weekss = 1;
-            int height = _OneHeight * weekss;
+            int rows = 1;
+            int height = _OneHeight * rows;
             int width = _OneWidth * 7;
             Bitmap NewImage = new Bitmap(width, height);
             using (Graphics G = Graphics.FromImage(NewImage))
@@ -771,9 +771,9 @@ namespace WallPaperCalendar3
                 firstweek = firstweek + 1;
             }
             int days = 1;
-            int weekss = 1;
+            int rows = 1;
 
-            int height = _OneHeight * weekss;
+            int height = _OneHeight * rows;
             // A single number, 2 units wide and one cell high.
             int width = _BaseSize*2;
             Bitmap NewImage = new Bitmap(width, height);
