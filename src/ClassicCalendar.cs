@@ -766,12 +766,11 @@ namespace WallPaperCalendar3
                 Gs.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
 
                 //整体生成每个月的Bitmap
-                int W = 0;
-                // H holds the column and W the row.
-                int H = CurWeek;
+                int Row = 0;
+                int Col = CurWeek;
                 for (int i = 1; i <= DayCount; i++)
                 {
-                    Gs.TranslateTransform(H * _OneWidth, W * _OneHeight);
+                    Gs.TranslateTransform(Col * _OneWidth, Row * _OneHeight);
                     //================
                     using (Bitmap OneDate = DrawOneDay(Year, Month, i))
                     {
@@ -780,11 +779,11 @@ namespace WallPaperCalendar3
                     // Reset each time, otherwise the per-day translations would add up.
                     Gs.ResetTransform();
                     //================
-                    H = H + 1;
-                    if (H > 6)
+                    Col = Col + 1;
+                    if (Col > 6)
                     {
-                        H = 0;
-                        W = W + 1;
+                        Col = 0;
+                        Row = Row + 1;
                     }
 
 
