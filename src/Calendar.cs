@@ -92,8 +92,8 @@ namespace WallPaperCalendar3
             // Steps back by the column index and keeps the time of day. A Wednesday with a Monday
             // start has index 2, so the result is the Monday two days earlier.
             DateTime First = DateTime.MinValue;
-            int d = DayOfWeek(Date, WeekOrder);
-            First = Date.AddDays(-d);
+            int Column = DayOfWeek(Date, WeekOrder);
+            First = Date.AddDays(-Column);
             return First;
         }
 
