@@ -1,358 +1,223 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Text;
-using System.Windows;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 
 namespace WallPaperCalendar3
 {
+    /// <summary>
+    /// 方案：一张壁纸及画在其上的月历、节日语句、心情语句
+    /// </summary>
     [Serializable]
-    public class Programs : List<Program>
+    public class Program
     {
-        string _LastProgramID = "";
-        DateTime _LastApplyDate = DateTime.MinValue;
-        FestivalsGroup _UserFestivals;
-        string[] _EnabledSysFextivals;
-        public FestivalsGroup UserFestivals
+        string _ID = Guid.NewGuid().ToString();
+        /// <summary>
+        /// 方案唯一号，每个新方案都不同
+        /// </summary>
+        public string ID
         {
-            get { return _UserFestivals; }
-            set { _UserFestivals = value; }
-        }
-        public string[] EnabledSysFextivals
-        {
-            get { return _EnabledSysFextivals; }
-            set { _EnabledSysFextivals = value; }
-        }
-        public string LastProgramID
-        {
-            get { return _LastProgramID; }
-            set { _LastProgramID = value; }
-        }
-        public DateTime LastApplyDate
-        {
-            get { return _LastApplyDate; }
-            set { _LastApplyDate = value; }
-        }
-        Preferences _Preferences;
-        public Preferences Preferences
-        {
-            get { return _Preferences; }
-            set { _Preferences = value; }
+            get { return _ID; }
+            set { _ID = value; }
         }
 
-        EnumRunMode _RunMode;
-        public EnumRunMode RunMode
+        bool _Selected;
+        /// <summary>
+        /// 是否选入主题幻灯片
+        /// </summary>
+        public bool Selected
         {
-            get { return _RunMode; }
-            set { _RunMode = value; }
-        }
-        EnumViewMode _ViewMode;
-        public EnumViewMode ViewMode
-        {
-            get { return _ViewMode; }
-            set { _ViewMode = value; }
-        }
-        Point _FormLocation = new Point(60, 60);
-        public Point FormLocation
-        {
-            get { return _FormLocation; }
-            set { _FormLocation = value; }
-        }
-        Size _FormSize = new Size(250, 600);
-        public Size FormSize
-        {
-            get 
-            {
-                if (_FormSize.Width == 0 || _FormSize.Height == 0)
-                {
-                    _FormSize = new Size(250, 600);
-                }
-
-                return _FormSize; 
-            }
-            set { _FormSize = value; }
+            get { return _Selected; }
+            set { _Selected = value; }
         }
 
-        bool _IsUseTheme = false;
-        public bool IsUseTheme
+        ProgramInfo _ProgramInfo = new ProgramInfo();
+        public ProgramInfo ProgramInfo
         {
-            get { return _IsUseTheme; }
-            set { _IsUseTheme = value; }
+            get { return _ProgramInfo; }
+            set { _ProgramInfo = value; }
         }
 
-        public Programs()
+        Wallpaper _Wallpaper = new Wallpaper();
+        public Wallpaper Wallpaper
         {
-            this._UserFestivals = new FestivalsGroup();
-            this._EnabledSysFextivals = new string[] { };
-            this._Preferences = new Preferences();
+            get { return _Wallpaper; }
+            set { _Wallpaper = value; }
         }
-        public Program GetCurProgram()
+
+        Calendar _Calendar = new Calendar();
+        public Calendar Calendar
         {
-            Program rev = null;
-            int curIndex = -1;
-
-            if (this.Count > 0)
-            {
-                for (int i = 0; i < this.Count; i++)
-                {
-                    Program pro = this[i];
-                    if (pro.ID == this._LastProgramID)
-                    {
-                        curIndex = i;
-                        break;
-                    }
-                }
-
-                if (curIndex > -1 && curIndex < this.Count)
-                {
-                    rev = this[curIndex];
-                }
-                else
-                {
-                    rev = this[0];
-                }
-            }
-
-            return rev;
+            get { return _Calendar; }
+            set { _Calendar = value; }
         }
-        Program GetNextProgram()
+
+        FestivalPhrase _FestivalPhrase = new FestivalPhrase();
+        public FestivalPhrase FestivalPhrase
         {
-            Program rev = null;
-
-            int curIndex = -1;
-            if (this.Count > 0)
-            {
-                if (this.Count > 1)
-                {
-                    for (int i = 0; i < this.Count; i++)
-                    {
-                        Program pro = this[i];
-                        if (pro.ID == this._LastProgramID)
-                        {
-                            curIndex = i;
-                            break;
-                        }
-                    }
-
-                    int NewIndex = curIndex;
-                    switch (this.Preferences.SwitchingMode)
-                    {
-                        case EnumSwitchingMode.Order:
-                            NewIndex++;
-                            if (NewIndex >= this.Count)
-                            {
-                                NewIndex = 0;
-                            }
-                            break;
-                        case EnumSwitchingMode.Random:
-                            Random rd = new Random();
-                            while (NewIndex < 0 || NewIndex >= this.Count || NewIndex == curIndex)
-                            {
-                                NewIndex = rd.Next(0, this.Count);
-                            }
-                            break;
-                        default:
-                            break;
-                    }
-                    rev = this[NewIndex];
-                }
-                else
-                {
-                    rev = this[0];
-                }
-            }
-
-            return rev;
+            get { return _FestivalPhrase; }
+            set { _FestivalPhrase = value; }
         }
-        public void UseProgram(Program Pro)
+
+        MoodPhrase _MoodPhrase = new MoodPhrase();
+        public MoodPhrase MoodPhrase
         {
-            if (Pro != null)
-            {
-                Pro.Apply();
-
-                this.LastProgramID = Pro.ID;
-                this._LastApplyDate = DateTime.Now;
-            }
-
-            this._IsUseTheme = false;
+            get { return _MoodPhrase; }
+            set { _MoodPhrase = value; }
         }
-        public void BuildAll()
+
+        Shadow _Shadow = new Shadow();
+        /// <summary>
+        /// 阴影，画图前交给每个元素
+        /// </summary>
+        public Shadow Shadow
         {
-            if (!Directory.Exists(ComVar.WallPaperPath))
-            {
-                Directory.CreateDirectory(ComVar.WallPaperPath);
-            }
-
-            string[] AllFiles = Directory.GetFiles(ComVar.WallPaperPath);
-            foreach (string f in AllFiles)
-            {
-                File.Delete(f);
-            }
-
-            this.ForEach(delegate(Program pro)
-            {
-                if (pro.Selected)
-                {
-                    pro.Build();
-                }
-            });
+            get { return _Shadow; }
+            set { _Shadow = value; }
         }
-        public void UseTheme()
+
+        /// <summary>
+        /// 画在壁纸上的元素，按先后顺序
+        /// </summary>
+        private ProgramElement[] Elements
         {
-            this.BuildAll();
-
-            string CurTheme = ComFun.GetRegTheme();
-            if (string.IsNullOrEmpty(CurTheme) || !File.Exists(CurTheme))
-            {
-                string Str = string.Format(WallPaperCalendar3.Properties.Resources.壁纸月历, ComVar.WallPaperPath);
-                if (!Directory.Exists(ComVar.WallPaperPath))
-                {
-                    Directory.CreateDirectory(ComVar.WallPaperPath);
-                }
-                File.WriteAllText(ComVar.ThemeFile, Str, Encoding.Unicode);
-            }
-            else
-            {
-                string CurStr = File.ReadAllText(CurTheme);
-
-                while (CurStr.IndexOf("[Slideshow") > -1)
-                {
-                    int StartIndex = CurStr.IndexOf("[Slideshow");
-                    int EndIndex = CurStr.IndexOf("[", StartIndex + 1);
-                    if (EndIndex > -1)
-                    {
-                        CurStr = CurStr.Substring(0, StartIndex) + Environment.NewLine + CurStr.Substring(EndIndex);
-                    }
-                    else
-                    {
-                        CurStr = CurStr.Substring(0, StartIndex);
-                    }
-                }
-                CurStr = CurStr + Environment.NewLine + string.Format("[Slideshow]\r\nInterval=600000\r\nShuffle=1\r\nImagesRootPath={0}", ComVar.WallPaperPath);
-
-                while (CurStr.IndexOf("[Theme") > -1)
-                {
-                    int StartIndex = CurStr.IndexOf("[Theme");
-                    int EndIndex = CurStr.IndexOf("[", StartIndex + 1);
-                    if (EndIndex > -1)
-                    {
-                        CurStr = CurStr.Substring(0, StartIndex) + Environment.NewLine + CurStr.Substring(EndIndex);
-                    }
-                    else
-                    {
-                        CurStr = CurStr.Substring(0, StartIndex);
-                    }
-                }
-                CurStr = CurStr + Environment.NewLine + "[Theme]\r\nDisplayName=壁纸月历";
-
-                if (Path.GetFileNameWithoutExtension(CurTheme).Equals("壁纸月历"))
-                {
-                    File.Delete(CurTheme);
-                }
-
-                if (!Directory.Exists(ComVar.WallPaperPath))
-                {
-                    Directory.CreateDirectory(ComVar.WallPaperPath);
-                }
-                File.WriteAllText(ComVar.ThemeFile, CurStr, Encoding.Unicode);
-            }
-
-            string[] ThemeFiles = Directory.GetFiles(ComVar.ThemeFilePath, "壁纸月历*");
-            foreach (string f in ThemeFiles)
-            {
-                File.Delete(f);
-            }
-
-            System.Diagnostics.Process.Start(ComVar.ThemeFile);
-
-            this._IsUseTheme = true;
+            get { return new ProgramElement[] { _Calendar, _FestivalPhrase, _MoodPhrase }; }
         }
-        public void AutoUseProgram()
+
+        /// <summary>
+        /// 合成指定日期的壁纸，大小为桌面大小
+        /// </summary>
+        public Bitmap BuildImage(DateTime Date)
         {
-            if (this._Preferences == null)
-            {
-                this._Preferences = new Preferences();
-            }
-
-            if (this._IsUseTheme)
-            {
-                this.BuildAll();
-                return;
-            }
-
-            Program CurPro = null;
-
-            switch (this._Preferences.SwitchingFrequency)
-            {
-                case EnumSwitchingFrequency.None:
-                    if (ComVar.Qzsx || DateTime.Today > this._LastApplyDate)
-                    {
-                        CurPro = this.GetCurProgram();
-                        this.UseProgram(CurPro);
-                    }
-                    break;
-                case EnumSwitchingFrequency.EveryDay:
-                    if (ComVar.Qzsx || DateTime.Today > this._LastApplyDate)
-                    {
-                        CurPro = this.GetNextProgram();
-                        this.UseProgram(CurPro);
-                    }
-                    break;
-                case EnumSwitchingFrequency.EveryWeek:
-                    if (ComVar.Qzsx || DateTime.Today >= this._LastApplyDate.Date.AddDays(7))
-                    {
-                        CurPro = this.GetNextProgram();
-                        this.UseProgram(CurPro);
-                    }
-                    break;
-                case EnumSwitchingFrequency.EveryMonth:
-                    if (ComVar.Qzsx || DateTime.Today >= this._LastApplyDate.Date.AddMonths(1))
-                    {
-                        CurPro = this.GetNextProgram();
-                        this.UseProgram(CurPro);
-                    }
-                    break;
-                default:
-                    break;
-            }
-        }
-        public static Programs LoadFromFile(string FileName)
-        {
-            Programs rev = null;
-            System.IO.FileStream fs = new System.IO.FileStream(FileName, System.IO.FileMode.OpenOrCreate);
-            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter b = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-            b.Binder = new ZensaTec.Data.DataBinder();
+            Bitmap b = _Wallpaper.BuildImage(Date);
+            Graphics g = Graphics.FromImage(b);
             try
             {
-                try
+                foreach (ProgramElement Ele in Elements)
                 {
-                    rev = (Programs)b.Deserialize(fs);
-                }
-                catch
-                {
-                    rev = null;
+                    if (Ele.Visible)
+                    {
+                        Ele.Shadow = _Shadow;
+                        Ele.DrawByDate(ref g, Date);
+                    }
                 }
             }
             finally
             {
-                fs.Close();
+                g.Dispose();
             }
-
-            return rev;
+            return b;
         }
-        public static void SaveToFile(Programs Data, string FileName)
+
+        /// <summary>
+        /// 应用方案：生成今天的壁纸并设为桌面壁纸
+        /// </summary>
+        public void Apply()
         {
-            System.IO.FileStream fs = new System.IO.FileStream(FileName, System.IO.FileMode.Create);
+            SaveImage(ComVar.NewWallPaper, ImageFormat.Bmp);
+            if (File.Exists(ComVar.NewWallPaper))
+            {
+                ComFun.SystemParametersInfo(20, 1, ComVar.NewWallPaper, 0x3);
+                // 结束预览时恢复的是应用的壁纸
+                ComVar.RegWallpaperFileName = ComVar.NewWallPaper;
+            }
+        }
+
+        /// <summary>
+        /// 生成今天的壁纸，放入主题幻灯片目录
+        /// </summary>
+        public void Build()
+        {
+            SaveImage(ComVar.WallPaperPath + _ID + ".jpg", ImageFormat.Jpeg);
+        }
+
+        /// <summary>
+        /// 把今天的壁纸保存到文件
+        /// </summary>
+        private void SaveImage(string FileName, ImageFormat Format)
+        {
+            using (Bitmap b = BuildImage(DateTime.Today))
+            {
+                using (FileStream fs = new FileStream(FileName, FileMode.Create))
+                {
+                    b.Save(fs, Format);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 缩略图：今天的壁纸
+        /// </summary>
+        public Bitmap GetThumbnail()
+        {
+            return BuildImage(DateTime.Today);
+        }
+
+        /// <summary>
+        /// 开始预览：记下桌面原来的壁纸，壁纸作为临时桌面壁纸，各元素显示在各自的预览窗口中
+        /// </summary>
+        public void BeginPreview(DateTime Date)
+        {
+            ComVar.RegWallpaperFileName = ComFun.GetRegWallPaper();
+            _Wallpaper.BeginPreview(Date);
+            foreach (ProgramElement Ele in Elements)
+            {
+                Ele.Shadow = _Shadow;
+                Ele.BeginPreview(Date);
+            }
+        }
+
+        /// <summary>
+        /// 结束预览，恢复桌面原来的壁纸；其间应用过方案则恢复应用的壁纸
+        /// </summary>
+        public void EndPreview(DateTime Date)
+        {
+            foreach (ProgramElement Ele in Elements)
+            {
+                Ele.EndPreview(Date);
+            }
+            if (!string.IsNullOrEmpty(ComVar.RegWallpaperFileName))
+            {
+                ComFun.SystemParametersInfo(20, 1, ComVar.RegWallpaperFileName, 0x3);
+            }
+            _Wallpaper.EndPreview(Date);
+        }
+
+        public static void SaveToFile(Program Data, string FileName)
+        {
+            FileStream fs = new FileStream(FileName, FileMode.Create);
             try
             {
-                System.Runtime.Serialization.Formatters.Binary.BinaryFormatter b = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                BinaryFormatter b = new BinaryFormatter();
                 b.Serialize(fs, Data);
             }
             finally
             {
                 fs.Close();
             }
+        }
+
+        /// <summary>
+        /// 读取失败返回null
+        /// </summary>
+        public static Program LoadFromFile(string FileName)
+        {
+            Program rev = null;
+            FileStream fs = new FileStream(FileName, FileMode.Open);
+            try
+            {
+                rev = (Program)new BinaryFormatter { Binder = new ZensaTec.Data.DataBinder() }.Deserialize(fs);
+            }
+            catch
+            {
+                rev = null;
+            }
+            finally
+            {
+                fs.Close();
+            }
+            return rev;
         }
     }
 }
