@@ -129,8 +129,7 @@ namespace WallPaperCalendar3 {
 		/// </summary>
 		static ComVar() {
 			//桌面分辨率
-			System.Drawing.Rectangle r = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
-			DeskTopWidth = r.Width;
+			DeskTopWidth = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
 			DeskTopHeight = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height;
 		}
 		#endregion
