@@ -286,28 +286,28 @@ namespace WallPaperCalendar3
             switch (this._Preferences.SwitchingFrequency)
             {
                 case EnumSwitchingFrequency.None:
-                    if (ComVar.Qzsx || DateTime.Today > this._LastApplyDate)
+                    if (ComVar.ForceRebuildWallPaper || DateTime.Today > this._LastApplyDate)
                     {
                         CurPro = this.GetCurProgram();
                         this.UseProgram(CurPro);
                     }
                     break;
                 case EnumSwitchingFrequency.EveryDay:
-                    if (ComVar.Qzsx || DateTime.Today > this._LastApplyDate)
+                    if (ComVar.ForceRebuildWallPaper || DateTime.Today > this._LastApplyDate)
                     {
                         CurPro = this.GetNextProgram();
                         this.UseProgram(CurPro);
                     }
                     break;
                 case EnumSwitchingFrequency.EveryWeek:
-                    if (ComVar.Qzsx || DateTime.Today >= this._LastApplyDate.Date.AddDays(7))
+                    if (ComVar.ForceRebuildWallPaper || DateTime.Today >= this._LastApplyDate.Date.AddDays(7))
                     {
                         CurPro = this.GetNextProgram();
                         this.UseProgram(CurPro);
                     }
                     break;
                 case EnumSwitchingFrequency.EveryMonth:
-                    if (ComVar.Qzsx || DateTime.Today >= this._LastApplyDate.Date.AddMonths(1))
+                    if (ComVar.ForceRebuildWallPaper || DateTime.Today >= this._LastApplyDate.Date.AddMonths(1))
                     {
                         CurPro = this.GetNextProgram();
                         this.UseProgram(CurPro);

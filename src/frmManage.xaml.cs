@@ -112,7 +112,7 @@ namespace WallPaperCalendar3 {
 			}
 		}
 
-		public static bool Qzsx = false;//是否强制重新生成壁纸
+		public static bool ForceRebuildWallPaper = false;//是否强制重新生成壁纸
 
 		private static frmPreview _CalendarPreview = null;
 
