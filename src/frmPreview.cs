@@ -34,8 +34,8 @@ namespace WallPaperCalendar3
             this.ShowInTaskbar = false;
             this.BackAlphaValue = 1;
             this.CanSize = true;
-            this.MouseEnter += new EventHandler(frmMain_MouseEnter);
-            this.MouseLeave += new EventHandler(frmMain_MouseLeave);
+            this.MouseEnter += new EventHandler(frmPreview_MouseEnter);
+            this.MouseLeave += new EventHandler(frmPreview_MouseLeave);
             Shown += new EventHandler(frmPreview_Shown);
             Load += new EventHandler(frmPreview_Load);
             Element = Ele;
@@ -80,12 +80,12 @@ namespace WallPaperCalendar3
             _IsDataToForm = false;
         }
 
-        private void frmMain_MouseLeave(object sender, EventArgs e)
+        private void frmPreview_MouseLeave(object sender, EventArgs e)
         {
             Cursor = Cursors.Default;
         }
 
-        private void frmMain_MouseEnter(object sender, EventArgs e)
+        private void frmPreview_MouseEnter(object sender, EventArgs e)
         {
             Cursor = Cursors.SizeAll;
         }
