@@ -41,12 +41,10 @@ namespace WallPaperCalendar3
             this.btnApply.MouseLeave += new MouseEventHandler(ComFun.btn_MouseLeave10);
             this.btnDelete.MouseEnter += new MouseEventHandler(ComFun.btn_MouseEnter10);
             this.btnDelete.MouseLeave += new MouseEventHandler(ComFun.btn_MouseLeave10);
-            CheckBox box = this.cbName;
-            box.Checked += delegate (object s, RoutedEventArgs e) {
+            this.cbName.Checked += delegate (object s, RoutedEventArgs e) {
                 this._CurProgram.Selected = this.cbName.IsChecked.HasValue ? this.cbName.IsChecked.Value : false;
             };
-            box = this.cbName;
-            box.Unchecked += delegate (object s, RoutedEventArgs e) {
+            this.cbName.Unchecked += delegate (object s, RoutedEventArgs e) {
                 this._CurProgram.Selected = this.cbName.IsChecked.HasValue ? this.cbName.IsChecked.Value : false;
             };
         }
