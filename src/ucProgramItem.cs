@@ -63,7 +63,7 @@ namespace WallPaperCalendar3
         public void DateToForm()
         {
             base.ToolTip = "方案名称:" + this._CurProgram.ProgramInfo.Name + "\r\n作者:" + this._CurProgram.ProgramInfo.Author;
-            this.cbName.IsChecked = new bool?(this._CurProgram.Selected);
+            this.cbName.IsChecked = this._CurProgram.Selected;
             this.labName.Text = this._CurProgram.ProgramInfo.Name;
             this.UnActivate();
             this.NotCurProgram();

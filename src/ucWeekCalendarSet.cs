@@ -108,19 +108,19 @@ namespace WallPaperCalendar3
                         break;
 
                     case "ShowToday":
-                        this.cbShowToday.IsChecked = new bool?((this._Element as WeekCalendar).ShowToday);
+                        this.cbShowToday.IsChecked = (this._Element as WeekCalendar).ShowToday;
                         break;
 
                     case "ShowWeekNum":
-                        this.cbShowWeekNum.IsChecked = new bool?((this._Element as WeekCalendar).ShowWeekNum);
+                        this.cbShowWeekNum.IsChecked = (this._Element as WeekCalendar).ShowWeekNum;
                         break;
 
                     case "ShowYear":
-                        this.cbShowYear.IsChecked = new bool?((this._Element as WeekCalendar).ShowYear);
+                        this.cbShowYear.IsChecked = (this._Element as WeekCalendar).ShowYear;
                         break;
 
                     case "ShowCnCander":
-                        this.cbShowCnCander.IsChecked = new bool?((this._Element as WeekCalendar).ShowCnCander);
+                        this.cbShowCnCander.IsChecked = (this._Element as WeekCalendar).ShowCnCander;
                         break;
 
                     case "WeekOrder":
@@ -193,7 +193,7 @@ namespace WallPaperCalendar3
             this.edtLeft.Text = this._Element.Location.X.ToString();
             this.edtWidth.Text = this._Element.Size.Width.ToString();
             this.edtHeight.Text = this._Element.Size.Height.ToString();
-            this.cbShowCnCander.IsChecked = new bool?((this._Element as WeekCalendar).ShowCnCander);
+            this.cbShowCnCander.IsChecked = (this._Element as WeekCalendar).ShowCnCander;
             this.cmbCnSpace.IsEnabled = (this._Element as WeekCalendar).ShowCnCander;
             switch ((this._Element as WeekCalendar).CnSpace)
             {
@@ -205,9 +205,9 @@ namespace WallPaperCalendar3
                     this.cmbCnSpace.SelectedIndex = 0;
                     break;
             }
-            this.cbShowYear.IsChecked = new bool?((this._Element as WeekCalendar).ShowYear);
-            this.cbShowWeekNum.IsChecked = new bool?((this._Element as WeekCalendar).ShowWeekNum);
-            this.cbShowToday.IsChecked = new bool?((this._Element as WeekCalendar).ShowToday);
+            this.cbShowYear.IsChecked = (this._Element as WeekCalendar).ShowYear;
+            this.cbShowWeekNum.IsChecked = (this._Element as WeekCalendar).ShowWeekNum;
+            this.cbShowToday.IsChecked = (this._Element as WeekCalendar).ShowToday;
             this.btnTodayColor.IsEnabled = (this._Element as WeekCalendar).ShowToday;
             this.labTodayStyle.IsEnabled = (this._Element as WeekCalendar).ShowToday;
             this.cmbTodayStyle.IsEnabled = (this._Element as WeekCalendar).ShowToday;
