@@ -72,22 +72,22 @@ namespace WallPaperCalendar3
             int newWidth = 200;
             int newHeight = (thumbnail.Height * newWidth) / thumbnail.Width;
 
-            Bitmap bitmap2 = new Bitmap(newWidth, newHeight);
-            using (Graphics graphics = Graphics.FromImage(bitmap2))
+            Bitmap scaled = new Bitmap(newWidth, newHeight);
+            using (Graphics graphics = Graphics.FromImage(scaled))
             {
                 graphics.DrawImage(thumbnail, 0, 0, newWidth, newHeight);
             }
             thumbnail.Dispose();
             MemoryStream stream = new MemoryStream();
-            bitmap2.Save(stream, ImageFormat.Bmp);
-            bitmap2.Dispose();
-            BitmapImage image2 = new BitmapImage();
-            image2.BeginInit();
-            image2.StreamSource = new MemoryStream(stream.ToArray());
-            image2.EndInit();
+            scaled.Save(stream, ImageFormat.Bmp);
+            scaled.Dispose();
+            BitmapImage bitmapImage = new BitmapImage();
+            bitmapImage.BeginInit();
+            bitmapImage.StreamSource = new MemoryStream(stream.ToArray());
+            bitmapImage.EndInit();
             stream.Dispose();
 
-            this.previewImage.Source = image2;
+            this.previewImage.Source = bitmapImage;
         }
 
         public void IsCurProgram()
