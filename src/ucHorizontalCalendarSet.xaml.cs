@@ -281,7 +281,7 @@ namespace WallPaperCalendar3
                             break;
                         }
                     case "TodayColor":
-                        btnTodayColor.Background = (Brush)new SolidColorBrush(ComFun.ColorChange((_Element as HorizontalCalendar).TodayColor));
+                        btnTodayColor.Background = new SolidColorBrush(ComFun.ColorChange((_Element as HorizontalCalendar).TodayColor));
                         break;
                     case "TodayStyle":
                         cmbTodayStyle.SelectedIndex = (int)(_Element as HorizontalCalendar).TodayStyle;
@@ -349,7 +349,7 @@ namespace WallPaperCalendar3
             btnTodayColor.IsEnabled = (_Element as HorizontalCalendar).ShowToday;
             labTodayStyle.IsEnabled = (_Element as HorizontalCalendar).ShowToday;
             cmbTodayStyle.IsEnabled = (_Element as HorizontalCalendar).ShowToday;
-            btnTodayColor.Background = (Brush)new SolidColorBrush(ComFun.ColorChange((_Element as HorizontalCalendar).TodayColor));
+            btnTodayColor.Background = new SolidColorBrush(ComFun.ColorChange((_Element as HorizontalCalendar).TodayColor));
             cmbTodayStyle.SelectedIndex = (int)(_Element as HorizontalCalendar).TodayStyle;
 
             _IsDataToForm = false;
