@@ -83,7 +83,7 @@ namespace WallPaperCalendar3
 
             this.cbName.IsChecked = this._CurFestivals.Value.Enabled;
 
-            this.ActivateItem((ucFestivalItem)null);
+            this.ActivateItem(null);
             this.pnlFestivalList.Children.Clear();
             foreach (Festival Item in this._CurFestivals.Value)
             {
@@ -111,8 +111,7 @@ namespace WallPaperCalendar3
                 int iIndex = this.pnlFestivalList.Children.IndexOf(this._CurItem);
 
                 frmFestivalEdit ufe = new frmFestivalEdit(this._CurItem.CurFestival);
-                bool? ds = ufe.ShowDialog();
-                if (ds.Value)
+                if (ufe.ShowDialog().Value)
                 {
                     this.DateToForm();
                     this.ActivateItem(iIndex);
@@ -203,8 +202,7 @@ namespace WallPaperCalendar3
             {
                 Festival Item = new Festival();
                 frmFestivalEdit frmFestivalAdd = new frmFestivalEdit(Item);
-                bool? ds = frmFestivalAdd.ShowDialog();
-                if (ds.Value)
+                if (frmFestivalAdd.ShowDialog().Value)
                 {
                     this._CurFestivals.Value.Add(Item);
                     this.DateToForm();
