@@ -126,16 +126,16 @@ namespace WallPaperCalendar3
 
         private void btnFontStyle_Click(object sender, RoutedEventArgs e)
         {
-            using (FontDialog d = new FontDialog())
+            using (FontDialog fd = new FontDialog())
             {
-                d.ShowColor = true;
-                d.Font = (_Element as FestivalPhrase).FontStyle.Font;
-                d.Color = (_Element as FestivalPhrase).FontStyle.Color;
-                if (d.ShowDialog() == DialogResult.OK)
+                fd.ShowColor = true;
+                fd.Font = (_Element as FestivalPhrase).FontStyle.Font;
+                fd.Color = (_Element as FestivalPhrase).FontStyle.Color;
+                if (fd.ShowDialog() == DialogResult.OK)
                 {
                     FontStyle f = new FontStyle();
-                    f.Font = d.Font;
-                    f.Color = d.Color;
+                    f.Font = fd.Font;
+                    f.Color = fd.Color;
                     (_Element as FestivalPhrase).SetProperty(this, "FontStyle", f);
                 }
             }

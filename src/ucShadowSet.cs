@@ -91,12 +91,12 @@ namespace WallPaperCalendar3
 
         private void btnColor_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            using (ColorDialog d = new ColorDialog())
+            using (ColorDialog cd = new ColorDialog())
             {
-                d.Color = _Program.Shadow.Color;
-                if (d.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                cd.Color = _Program.Shadow.Color;
+                if (cd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    _Program.Shadow.Color = d.Color;
+                    _Program.Shadow.Color = cd.Color;
                     FormToData();
                 }
             }

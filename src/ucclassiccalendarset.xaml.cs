@@ -123,25 +123,25 @@ namespace WallPaperCalendar3
         /// </summary>
         void btnAllColor_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            using (System.Windows.Forms.ColorDialog d = new System.Windows.Forms.ColorDialog())
+            using (System.Windows.Forms.ColorDialog cd = new System.Windows.Forms.ColorDialog())
             {
-                if (d.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                if (cd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    (_Element as ClassicCalendar).DayStyle.Color = d.Color;
+                    (_Element as ClassicCalendar).DayStyle.Color = cd.Color;
 
-                    (_Element as ClassicCalendar).CnDayStyle.Color = d.Color;
+                    (_Element as ClassicCalendar).CnDayStyle.Color = cd.Color;
 
-                    (_Element as ClassicCalendar).WeekStyle.Color = d.Color;
+                    (_Element as ClassicCalendar).WeekStyle.Color = cd.Color;
 
-                    (_Element as ClassicCalendar).YearStyle.Color = d.Color;
+                    (_Element as ClassicCalendar).YearStyle.Color = cd.Color;
 
-                    (_Element as ClassicCalendar).CnYearStyle.Color = d.Color;
+                    (_Element as ClassicCalendar).CnYearStyle.Color = cd.Color;
 
-                    (_Element as ClassicCalendar).WeekEndColor = d.Color;
+                    (_Element as ClassicCalendar).WeekEndColor = cd.Color;
 
-                    (_Element as ClassicCalendar).TodayColor = d.Color;
+                    (_Element as ClassicCalendar).TodayColor = cd.Color;
 
-                    (_Element as ClassicCalendar).WeekNumStyle.Color = d.Color;
+                    (_Element as ClassicCalendar).WeekNumStyle.Color = cd.Color;
                     (_Element as ClassicCalendar).SetProperty(this, "WeekNumStyle", (_Element as ClassicCalendar).WeekNumStyle);
                 }
             }
@@ -149,14 +149,14 @@ namespace WallPaperCalendar3
 
         void btnWeekEndColor_Click(object sender, RoutedEventArgs e)
         {
-            using (System.Windows.Forms.ColorDialog d = new System.Windows.Forms.ColorDialog())
+            using (System.Windows.Forms.ColorDialog cd = new System.Windows.Forms.ColorDialog())
             {
                 // The dialog starts from the current colour, so pressing OK without picking keeps
                 // it.
-                d.Color = (_Element as ClassicCalendar).WeekEndColor;
-                if (d.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                cd.Color = (_Element as ClassicCalendar).WeekEndColor;
+                if (cd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    (_Element as ClassicCalendar).SetProperty(this, "WeekEndColor", d.Color);
+                    (_Element as ClassicCalendar).SetProperty(this, "WeekEndColor", cd.Color);
                 }
             }
         }
@@ -414,13 +414,13 @@ namespace WallPaperCalendar3
         {
             if (_IsDataToForm == false)
             {
-                using (System.Windows.Forms.ColorDialog f = new System.Windows.Forms.ColorDialog())
+                using (System.Windows.Forms.ColorDialog cd = new System.Windows.Forms.ColorDialog())
                 {
-                    f.Color = (_Element as ClassicCalendar).TodayColor;
+                    cd.Color = (_Element as ClassicCalendar).TodayColor;
 
-                    if (f.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                    if (cd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                     {
-                        (_Element as ClassicCalendar).SetProperty(this, "TodayColor", f.Color);
+                        (_Element as ClassicCalendar).SetProperty(this, "TodayColor", cd.Color);
                     }
                 }
             }

@@ -467,13 +467,13 @@ namespace WallPaperCalendar3
         {
             // The swatch is repainted from the element after the write, so it shows what the
             // element now holds.
-            using (System.Windows.Forms.ColorDialog ff = new System.Windows.Forms.ColorDialog())
+            using (System.Windows.Forms.ColorDialog cd = new System.Windows.Forms.ColorDialog())
             {
-                ff.Color = (_Element as VerticalCalendar).WeekEndColor;
-                if (ff.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                cd.Color = (_Element as VerticalCalendar).WeekEndColor;
+                if (cd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
 
-                    (_Element as VerticalCalendar).SetProperty(this, "WeekEndColor", ff.Color);
+                    (_Element as VerticalCalendar).SetProperty(this, "WeekEndColor", cd.Color);
                     btnWeekEnd.Background = new SolidColorBrush(ComFun.ColorChange((_Element as VerticalCalendar).WeekEndColor));
                 }
 
@@ -509,13 +509,13 @@ namespace WallPaperCalendar3
         /// </summary>
         private void btnToday_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            using (System.Windows.Forms.ColorDialog ff = new System.Windows.Forms.ColorDialog())
+            using (System.Windows.Forms.ColorDialog cd = new System.Windows.Forms.ColorDialog())
             {
-                ff.Color = (_Element as VerticalCalendar).TodayColor;
-                if (ff.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                cd.Color = (_Element as VerticalCalendar).TodayColor;
+                if (cd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
 
-                    (_Element as VerticalCalendar).SetProperty(this, "TodayColor", ff.Color);
+                    (_Element as VerticalCalendar).SetProperty(this, "TodayColor", cd.Color);
                     btnToday.Background = new SolidColorBrush(ComFun.ColorChange((_Element as VerticalCalendar).TodayColor));
                 }
 
@@ -594,17 +594,17 @@ namespace WallPaperCalendar3
             // The six text styles get the chosen color; the weekend and today swatch colors are
             // left as they are. The closing SetProperty call raises PropertyChanged, so the
             // calendar is redrawn with the new color.
-            using (System.Windows.Forms.ColorDialog ff = new System.Windows.Forms.ColorDialog())
+            using (System.Windows.Forms.ColorDialog cd = new System.Windows.Forms.ColorDialog())
             {
-                if (ff.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                if (cd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     VerticalCalendar cele = _Element as VerticalCalendar;
-                    cele.YearStyle.Color = ff.Color;
-                    cele.CnYearStyle.Color = ff.Color;
-                    cele.DayStyle.Color = ff.Color;
-                    cele.CnDayStyle.Color = ff.Color;
-                    cele.WeekStyle.Color = ff.Color;
-                    cele.FestivalStyle.Color = ff.Color;
+                    cele.YearStyle.Color = cd.Color;
+                    cele.CnYearStyle.Color = cd.Color;
+                    cele.DayStyle.Color = cd.Color;
+                    cele.CnDayStyle.Color = cd.Color;
+                    cele.WeekStyle.Color = cd.Color;
+                    cele.FestivalStyle.Color = cd.Color;
                     cele.SetProperty(this, "FestivalStyle", cele.FestivalStyle);
                 }
             }
