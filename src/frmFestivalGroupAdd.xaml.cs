@@ -37,8 +37,8 @@ namespace WallPaperCalendar3
         /// </summary>
         void btnOK_Click(object sender, RoutedEventArgs e)
         {
-            string s = edtGroupName.Text.Trim();
-            if (s == "")
+            string GroupName = edtGroupName.Text.Trim();
+            if (GroupName == "")
             {
                 labErrInfo.Text = "输入不能为空！";
                 edtGroupName.SelectAll();
@@ -46,9 +46,9 @@ namespace WallPaperCalendar3
                 return;
             }
 
-            if(ComVar.CurUserPrograms.UserFestivals.ContainsKey(s) == true)
+            if(ComVar.CurUserPrograms.UserFestivals.ContainsKey(GroupName) == true)
             {
-                labErrInfo.Text = "已经有名为"+s+"的节日组了！";
+                labErrInfo.Text = "已经有名为"+GroupName+"的节日组了！";
                 edtGroupName.SelectAll();
                 edtGroupName.Focus();
                 return;
@@ -57,7 +57,7 @@ namespace WallPaperCalendar3
             Festivals f = new Festivals();
             // A new group starts enabled.
             f.Enabled = true;
-            ComVar.CurUserPrograms.UserFestivals.Add(s, f);
+            ComVar.CurUserPrograms.UserFestivals.Add(GroupName, f);
 
             // Setting DialogResult closes the window and makes ShowDialog return true. Cancel and
             // the close image leave it unset, so the caller gets false.
