@@ -146,8 +146,8 @@ namespace WallPaperCalendar3
 
         private void ActivateItem(int Index)
         {
-            ucProgramItem UpItem = this.pnlUserProgramList.Children[Index] as ucProgramItem;
-            this.ActivateItem(UpItem);
+            ucProgramItem Item = this.pnlUserProgramList.Children[Index] as ucProgramItem;
+            this.ActivateItem(Item);
         }
         private void ActivateItem(ucProgramItem ProgramItem)
         {
