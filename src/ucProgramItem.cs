@@ -41,12 +41,10 @@ namespace WallPaperCalendar3
             this.btnApply.MouseLeave += new MouseEventHandler(ComFun.btn_MouseLeave10);
             this.btnDelete.MouseEnter += new MouseEventHandler(ComFun.btn_MouseEnter10);
             this.btnDelete.MouseLeave += new MouseEventHandler(ComFun.btn_MouseLeave10);
-            CheckBox box = this.cbName;
-            box.Checked += delegate (object s, RoutedEventArgs e) {
+            this.cbName.Checked += delegate (object s, RoutedEventArgs e) {
                 this._CurProgram.Selected = this.cbName.IsChecked.HasValue ? this.cbName.IsChecked.Value : false;
             };
-            box = this.cbName;
-            box.Unchecked += delegate (object s, RoutedEventArgs e) {
+            this.cbName.Unchecked += delegate (object s, RoutedEventArgs e) {
                 this._CurProgram.Selected = this.cbName.IsChecked.HasValue ? this.cbName.IsChecked.Value : false;
             };
         }
@@ -65,7 +63,7 @@ namespace WallPaperCalendar3
         public void DateToForm()
         {
             base.ToolTip = "方案名称:" + this._CurProgram.ProgramInfo.Name + "\r\n作者:" + this._CurProgram.ProgramInfo.Author;
-            this.cbName.IsChecked = new bool?(this._CurProgram.Selected);
+            this.cbName.IsChecked = this._CurProgram.Selected;
             this.labName.Text = this._CurProgram.ProgramInfo.Name;
             this.UnActivate();
             this.NotCurProgram();
@@ -74,22 +72,22 @@ namespace WallPaperCalendar3
             int newWidth = 200;
             int newHeight = (thumbnail.Height * newWidth) / thumbnail.Width;
 
-            Bitmap bitmap2 = new Bitmap(newWidth, newHeight);
-            using (Graphics graphics = Graphics.FromImage(bitmap2))
+            Bitmap scaled = new Bitmap(newWidth, newHeight);
+            using (Graphics graphics = Graphics.FromImage(scaled))
             {
                 graphics.DrawImage(thumbnail, 0, 0, newWidth, newHeight);
             }
             thumbnail.Dispose();
             MemoryStream stream = new MemoryStream();
-            bitmap2.Save(stream, ImageFormat.Bmp);
-            bitmap2.Dispose();
-            BitmapImage image2 = new BitmapImage();
-            image2.BeginInit();
-            image2.StreamSource = new MemoryStream(stream.ToArray());
-            image2.EndInit();
+            scaled.Save(stream, ImageFormat.Bmp);
+            scaled.Dispose();
+            BitmapImage bitmapImage = new BitmapImage();
+            bitmapImage.BeginInit();
+            bitmapImage.StreamSource = new MemoryStream(stream.ToArray());
+            bitmapImage.EndInit();
             stream.Dispose();
 
-            this.previewImage.Source = image2;
+            this.previewImage.Source = bitmapImage;
         }
 
         public void IsCurProgram()
