@@ -211,42 +211,42 @@ namespace WallPaperCalendar3
                     DrawSize = new Size(_SourceImage.Width, _SourceImage.Height);
                     break;
                 case EnumWallpaperStyle.KeepProportion:
-                    // w is the height that keeps the aspect ratio when the width fills the
-                    // desktop; h is the width when the height fills it. Multiplying before
-                    // dividing keeps integer precision, and the result is truncated. With a
-                    // 1920x1080 desktop and an 800x600 image, w = 1440 and h = 1440.
-                    int w = ComVar.DeskTopWidth * _SourceImage.Height / _SourceImage.Width;
-                    int h = ComVar.DeskTopHeight * _SourceImage.Width / _SourceImage.Height;
+                    // HeightAtFullWidth is the height that keeps the aspect ratio when the width
+                    // fills the desktop; WidthAtFullHeight is the width when the height fills it.
+                    // Multiplying before dividing keeps integer precision, and the result is
+                    // truncated. With a 1920x1080 desktop and an 800x600 image, both are 1440.
+                    int HeightAtFullWidth = ComVar.DeskTopWidth * _SourceImage.Height / _SourceImage.Width;
+                    int WidthAtFullHeight = ComVar.DeskTopHeight * _SourceImage.Width / _SourceImage.Height;
                     switch (_WallpaperAlignmentGeometric)
                     {
                         case EnumWallpaperAlignmentGeometric.WidthEqualAndTop:
                             TransPoint = new Point(0, 0);
-                            DrawSize = new Size(ComVar.DeskTopWidth, w);
+                            DrawSize = new Size(ComVar.DeskTopWidth, HeightAtFullWidth);
                             break;
                         case EnumWallpaperAlignmentGeometric.WidthEqualAndCenter:
                             // Continuing the example, (1080-1440)/2 = -180, so the fitted image is
                             // cropped 180 px top and bottom.
-                            TransPoint = new Point(0, (ComVar.DeskTopHeight - w) / 2);
-                            DrawSize = new Size(ComVar.DeskTopWidth, w);
+                            TransPoint = new Point(0, (ComVar.DeskTopHeight - HeightAtFullWidth) / 2);
+                            DrawSize = new Size(ComVar.DeskTopWidth, HeightAtFullWidth);
                             break;
                         case EnumWallpaperAlignmentGeometric.WidthEqualAndBottom:
-                            TransPoint = new Point(0, ComVar.DeskTopHeight - w);
-                            DrawSize = new Size(ComVar.DeskTopWidth, w);
+                            TransPoint = new Point(0, ComVar.DeskTopHeight - HeightAtFullWidth);
+                            DrawSize = new Size(ComVar.DeskTopWidth, HeightAtFullWidth);
                             break;
 
                         case EnumWallpaperAlignmentGeometric.HieghtEqualAndLeft:
                             TransPoint = new Point(0, 0);
-                            DrawSize = new Size(h, ComVar.DeskTopHeight);
+                            DrawSize = new Size(WidthAtFullHeight, ComVar.DeskTopHeight);
                             break;
                         case EnumWallpaperAlignmentGeometric.HieghtEqualAndCenter:
                             // Continuing the example, (1920-1440)/2 = 240 leaves 240 px bands of
                             // BackColor on each side.
-                            TransPoint = new Point((ComVar.DeskTopWidth - h) / 2, 0);
-                            DrawSize = new Size(h, ComVar.DeskTopHeight);
+                            TransPoint = new Point((ComVar.DeskTopWidth - WidthAtFullHeight) / 2, 0);
+                            DrawSize = new Size(WidthAtFullHeight, ComVar.DeskTopHeight);
                             break;
                         case EnumWallpaperAlignmentGeometric.HieghtEqualAndRight:
-                            TransPoint = new Point(ComVar.DeskTopWidth - h, 0);
-                            DrawSize = new Size(h, ComVar.DeskTopHeight);
+                            TransPoint = new Point(ComVar.DeskTopWidth - WidthAtFullHeight, 0);
+                            DrawSize = new Size(WidthAtFullHeight, ComVar.DeskTopHeight);
                             break;
                     }
                     break;
