@@ -304,11 +304,11 @@ namespace WallPaperCalendar3
             int result = -1;
             if (this._Countdown)
             {
-                DateTime _RecentDate = GetRecentDate(Date);
+                DateTime RecentDate = GetRecentDate(Date);
 
-                if (_RecentDate > DateTime.MinValue)
+                if (RecentDate > DateTime.MinValue)
                 {
-                    TimeSpan Span = _RecentDate - Date;
+                    TimeSpan Span = RecentDate - Date;
                     // Span.Days drops partial days. From the 1st at midnight to the 3rd gives 2.
                     // With the default maximum of 10, a festival 11 days away gives -1.
                     int Days = Span.Days;
