@@ -440,7 +440,7 @@ namespace WallPaperCalendar3
             // 3".
             string year = CurDate.Year.ToString() + " " + CurDate.Month.ToString();
             Color fclr = _YearStyle.Color;
-            Size Garsize = new Size(0, 0);
+            Size yearPartSize = new Size(0, 0);
 
             ZensaTec.ChineseCalendarInfo cinfo = new ZensaTec.ChineseCalendarInfo(CurDate);
             string cnyear = cinfo.LunarYearSexagenary;
@@ -449,7 +449,7 @@ namespace WallPaperCalendar3
             // The leading space keeps the lunar text apart from the Gregorian text in front of it.
             cnyear = " " + cnyear;
             Color cclr = _CnYearStyle.Color;
-            Size Gcnsize = new Size(0, 0);
+            Size cnYearPartSize = new Size(0, 0);
 
             // This bitmap only supplies a Graphics for measuring text, so its size does not
             // matter.
@@ -465,28 +465,28 @@ namespace WallPaperCalendar3
 
                 if (this._YearStyle.Display)
                 {
-                    Garsize = GetSize(g.MeasureString(year, _YearStyle.Font));
+                    yearPartSize = GetSize(g.MeasureString(year, _YearStyle.Font));
                 }
                 else
                 {
-                    Garsize = new Size(0, 0);
+                    yearPartSize = new Size(0, 0);
                 }
 
                 if (this._CnYearStyle.Display)
                 {
-                    Gcnsize = GetSize(g.MeasureString(cnyear, _CnYearStyle.Font));
+                    cnYearPartSize = GetSize(g.MeasureString(cnyear, _CnYearStyle.Font));
                 }
                 else
                 {
-                    Gcnsize = new Size(0, 0);
+                    cnYearPartSize = new Size(0, 0);
                 }
                 // Both header parts take the taller height so their vertically centred text lines
                 // up.
-                Garsize = new Size(Garsize.Width, Math.Max(Garsize.Height, Gcnsize.Height));
-                Gcnsize = new Size(Gcnsize.Width, Math.Max(Garsize.Height, Gcnsize.Height));
+                yearPartSize = new Size(yearPartSize.Width, Math.Max(yearPartSize.Height, cnYearPartSize.Height));
+                cnYearPartSize = new Size(cnYearPartSize.Width, Math.Max(yearPartSize.Height, cnYearPartSize.Height));
                 // Both dimensions are at least 1, because Bitmap rejects zero. With both parts
                 // hidden, the header is 1×1.
-                yearSize = new Size(Math.Max(Garsize.Width + Gcnsize.Width, 1), Math.Max(Garsize.Height, 1));
+                yearSize = new Size(Math.Max(yearPartSize.Width + cnYearPartSize.Width, 1), Math.Max(yearPartSize.Height, 1));
             }
 
             Bitmap bmp = new Bitmap(yearSize.Width, yearSize.Height);
@@ -504,7 +504,7 @@ namespace WallPaperCalendar3
                 {
                     using (Brush yBrush = new SolidBrush(fclr))
                     {
-                        Rectangle layoutRect = new Rectangle(0, 0, Garsize.Width, Garsize.Height);
+                        Rectangle layoutRect = new Rectangle(0, 0, yearPartSize.Width, yearPartSize.Height);
                         using (StringFormat strFormat = new StringFormat())
                         {
                             strFormat.Alignment = StringAlignment.Center;
@@ -518,11 +518,11 @@ namespace WallPaperCalendar3
 
                 // The lunar text starts right after the Gregorian text. With the year hidden, that
                 // width is 0, so it starts at x = 0.
-                gr.TranslateTransform(Garsize.Width, 0);
+                gr.TranslateTransform(yearPartSize.Width, 0);
 
                 using (Brush cBrush = new SolidBrush(cclr))
                 {
-                    Rectangle layoutRect = new Rectangle(0, 0, Gcnsize.Width, Gcnsize.Height);
+                    Rectangle layoutRect = new Rectangle(0, 0, cnYearPartSize.Width, cnYearPartSize.Height);
                     using (StringFormat strFormat = new StringFormat())
                     {
                         strFormat.Alignment = StringAlignment.Near;
@@ -676,10 +676,10 @@ namespace WallPaperCalendar3
 
 
             // DayOfWeek numbers Sunday as 0 and Saturday as 6.
-            int day1 = (int)CurDate.DayOfWeek;
+            int weekDay = (int)CurDate.DayOfWeek;
             if (this._ShowWeekEnd)
             {
-                if (day1 == 0 || day1 == 6)
+                if (weekDay == 0 || weekDay == 6)
                 {
                     dclr = this._WeekEndColor;
                     cclr = this._WeekEndColor;
@@ -709,7 +709,7 @@ namespace WallPaperCalendar3
                 g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
 
                 //------------------------------------绘制天
-                using (Brush fciBrush = new SolidBrush(dclr))
+                using (Brush textBrush = new SolidBrush(dclr))
                 {
                     Rectangle layoutRect = new Rectangle(0, 0, this.SizeOfData.Width, this.SizeOfData.Height);
                     using (StringFormat strFormat = new StringFormat())
@@ -718,7 +718,7 @@ namespace WallPaperCalendar3
                         strFormat.LineAlignment = StringAlignment.Center;
                         strFormat.Trimming = StringTrimming.EllipsisCharacter;
                         strFormat.FormatFlags = StringFormatFlags.NoWrap;
-                        g.DrawString(day, this._DayStyle.Font, fciBrush, layoutRect, strFormat);
+                        g.DrawString(day, this._DayStyle.Font, textBrush, layoutRect, strFormat);
                     }
                 }
 
@@ -729,7 +729,7 @@ namespace WallPaperCalendar3
                     // day cell is taller, the extra space ends up above the text.
                     g.TranslateTransform(this.SizeOfData.Width, this.SizeOfOneDay.Height
                         - (this.SizeOfCnData.Height + this.SizeOfFestival.Height));
-                    using (Brush fciBrush = new SolidBrush(cclr))
+                    using (Brush textBrush = new SolidBrush(cclr))
                     {
                         Rectangle layoutRect = new Rectangle(0, 0, this.SizeOfCnData.Width, this.SizeOfCnData.Height);
                         using (StringFormat strFormat = new StringFormat())
@@ -738,7 +738,7 @@ namespace WallPaperCalendar3
                             strFormat.LineAlignment = StringAlignment.Center;
                             strFormat.Trimming = StringTrimming.None;
                             strFormat.FormatFlags = StringFormatFlags.NoWrap;
-                            g.DrawString(cnday, this._CnDayStyle.Font, fciBrush, layoutRect, strFormat);
+                            g.DrawString(cnday, this._CnDayStyle.Font, textBrush, layoutRect, strFormat);
                         }
                     }
                     g.ResetTransform();
@@ -751,7 +751,7 @@ namespace WallPaperCalendar3
                     // row top.
                     g.TranslateTransform(this.SizeOfData.Width + this.SizeOfCnData.Width, this.SizeOfOneDay.Height
                         - (this.SizeOfCnData.Height + this.SizeOfFestival.Height));
-                    using (Brush fciBrush = new SolidBrush(wclr))
+                    using (Brush textBrush = new SolidBrush(wclr))
                     {
                         Rectangle layoutRect = new Rectangle(0, 0, this.SizeOfWeek.Width, this.SizeOfWeek.Height);
                         using (StringFormat strFormat = new StringFormat())
@@ -760,7 +760,7 @@ namespace WallPaperCalendar3
                             strFormat.LineAlignment = StringAlignment.Center;
                             strFormat.Trimming = StringTrimming.None;
                             strFormat.FormatFlags = StringFormatFlags.NoWrap;
-                            g.DrawString(week, this._WeekStyle.Font, fciBrush, layoutRect, strFormat);
+                            g.DrawString(week, this._WeekStyle.Font, textBrush, layoutRect, strFormat);
                         }
                     }
                     g.ResetTransform();
@@ -771,7 +771,7 @@ namespace WallPaperCalendar3
                 {
                     // The festival row is anchored to the bottom edge of the day strip.
                     g.TranslateTransform(this.SizeOfData.Width, this.SizeOfOneDay.Height - this.SizeOfFestival.Height);
-                    using (Brush fciBrush = new SolidBrush(fclr))
+                    using (Brush textBrush = new SolidBrush(fclr))
                     {
                         Rectangle layoutRect = new Rectangle(0, 0, this.SizeOfFestival.Width, this.SizeOfFestival.Height);
                         using (StringFormat strFormat = new StringFormat())
@@ -780,7 +780,7 @@ namespace WallPaperCalendar3
                             strFormat.LineAlignment = StringAlignment.Center;
                             strFormat.Trimming = StringTrimming.None;
                             strFormat.FormatFlags = StringFormatFlags.NoWrap;
-                            g.DrawString(festival, this._FestivalStyle.Font, fciBrush, layoutRect, strFormat);
+                            g.DrawString(festival, this._FestivalStyle.Font, textBrush, layoutRect, strFormat);
                         }
                     }
                     g.ResetTransform();
