@@ -445,7 +445,7 @@ namespace WallPaperCalendar3
                                         // The origin moves to the cell centre so the ring can be
                                         // drawn centred. Integer halves are used, so a 47-pixel
                                         // width centres at 23.
-                                        g.TranslateTransform((float)(this._OneWidth / 2), (float)(this._OneHeight / 2));
+                                        g.TranslateTransform(this._OneWidth / 2, this._OneHeight / 2);
                                         using (Pen LinePen = new System.Drawing.Pen(TodayColor, 3))
                                         {
                                             int minarc = Math.Min(this._OneWidth, this._OneHeight);
@@ -655,11 +655,11 @@ namespace WallPaperCalendar3
                                     if (Year_size != System.Drawing.SizeF.Empty)
                                     {
                                         Rectangle LunarRect = new Rectangle(Year_size.ToSize().Width, 0, this._OneWidth * Days, this._OneHeight);
-                                        g.DrawString(" " + LunarStr.ToString(), this._CnYearStyle.Font, Cn_Brush, LunarRect, sf);
+                                        g.DrawString(" " + LunarStr, this._CnYearStyle.Font, Cn_Brush, LunarRect, sf);
                                     }
                                     else
                                     {
-                                        g.DrawString(" " + LunarStr.ToString(), this._CnYearStyle.Font, Cn_Brush, ShowSizer, sf);
+                                        g.DrawString(" " + LunarStr, this._CnYearStyle.Font, Cn_Brush, ShowSizer, sf);
                                     }
                                 }
                             }

@@ -469,7 +469,7 @@ namespace WallPaperCalendar3
                         // with a 3 px pen, inset 3 px. Example for 48 x 42: centre (24, 21),
                         // diameter 42 - 6 = 36, spanning -18 to 18.
                         default:
-                            G.TranslateTransform((float)(_OneWidth / 2), (float)(_OneHeight / 2));
+                            G.TranslateTransform(_OneWidth / 2, _OneHeight / 2);
                             using (Pen pen = new Pen(TodayColor, 3))
                             {
                                 int minSide = Math.Min(_OneWidth, _OneHeight);
