@@ -924,7 +924,7 @@ namespace WallPaperCalendar3
                             CenterStr.Trimming = StringTrimming.EllipsisCharacter;
                             CenterStr.FormatFlags = (StringFormatFlags.NoWrap);
 
-                            Gs.DrawString(CnDate.ToString(), _CnYearStyle.Font, YearBrush , rt, CenterStr);
+                            Gs.DrawString(CnDate, _CnYearStyle.Font, YearBrush , rt, CenterStr);
                         }
                     }
                 }

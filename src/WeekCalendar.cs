@@ -736,7 +736,7 @@ namespace WallPaperCalendar3
                             format.Trimming = StringTrimming.EllipsisCharacter;
                             format.FormatFlags = StringFormatFlags.NoWrap;
 
-                            G.DrawString(Cnlunar.ToString(), _CnYearStyle.Font, brush, R1, format);
+                            G.DrawString(Cnlunar, _CnYearStyle.Font, brush, R1, format);
                         }
                     }
                 }
